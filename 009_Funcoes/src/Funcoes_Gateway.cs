@@ -441,7 +441,7 @@ namespace Funcoes
             // Conversions.ToInteger throws on a non-numeric partition, as Convert.ToInt32 does on
             // the validador in case 5. These calls sit outside the try, so such input reaches the
             // caller and nothing is inserted.
-            Funcoes_Eventos._ocorrencia _ocorrencia = funcoes_Eventos.Testa_Ocorrencia(abertura_armado: false, parametros_, _dados_cliente, detalhes, Conversions.ToInteger(particao_), argumento);
+            Funcoes_Eventos._ocorrencia _ocorrencia = funcoes_Eventos.Testa_Ocorrencia(criarNova: false, parametros_, _dados_cliente, detalhes, Conversions.ToInteger(particao_), argumento);
             switch (detalhes.tipo)
             {
                 case 0:
@@ -496,7 +496,7 @@ namespace Funcoes
                         }
                         new Task(delegate
                         {
-                            funcoes_Eventos.muda_ocorrencia(_ocorrencia.id, 1, camera: true, _camera.id);
+                            funcoes_Eventos.muda_ocorrencia(_ocorrencia.id, 1, video: true, _camera.id);
                         }).Start();
                         break;
                     }
@@ -513,10 +513,10 @@ namespace Funcoes
             {
                 detalhes.tipo = 10;
             }
-            // This second test runs with abertura_armado true. It uses the partition and argument
+            // This second test runs with criarNova true. It uses the partition and argument
             // that may have been changed in case 5, and tipo 10 when every event is configured to
             // count.
-            _ocorrencia = funcoes_Eventos.Testa_Ocorrencia(abertura_armado: true, parametros_, _dados_cliente, detalhes, Conversions.ToInteger(particao_), argumento);
+            _ocorrencia = funcoes_Eventos.Testa_Ocorrencia(criarNova: true, parametros_, _dados_cliente, detalhes, Conversions.ToInteger(particao_), argumento);
             // Only single-digit partitions are padded: "3" becomes "03", while "12" and "123" are
             // left as they are.
             if (particao_.Length == 1)

@@ -45,9 +45,18 @@ namespace TCPServer
             {
                 // Returns true only on the run that created the category, when the counters are
                 // not opened, so Fecha_ lets the host stop and restart.
-                if (CreatePerformanceCounters())
+                // Where counter categories can't be read or kept (Mono), the counters stay null
+                // and the server runs without them.
+                try
                 {
-                    Fecha_?.Invoke();
+                    if (CreatePerformanceCounters())
+                    {
+                        Fecha_?.Invoke();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Atividade?.Invoke("Contadores de desempenho indisponíveis: " + ex.Message);
                 }
 
                 CancellationTokenSource cts = new CancellationTokenSource();
@@ -63,6 +72,9 @@ namespace TCPServer
 
                 // Blocks the calling thread until a key is pressed, then waits for the accept loop
                 // to see the cancellation.
+                // Under Mono ReadKey returns at once on a redirected console (as the supervisor
+                // starts the receivers): there nobody can press a key, so the server runs on.
+                if (Console.IsInputRedirected || Console.IsOutputRedirected) acceptTask.Wait();
                 Console.ReadKey();       //  a key was entered -> now canceling
                 cts.Cancel();
                 acceptTask.Wait();
@@ -130,7 +142,7 @@ namespace TCPServer
             await Task.Yield();
 
             // Paired with the Decrement in finally, which runs on every exit path.
-            _connected.Increment();
+            _connected?.Increment();
             EndPoint EndPointClienteActual = client.Client.RemoteEndPoint;
             byte[] Dados_ = new byte[256];
             try
@@ -145,8 +157,8 @@ namespace TCPServer
                         // Dados_ is reused for every read, so a handler must copy what it keeps
                         // before returning.
                         DadosRecibidos?.Invoke(IDCliente, EndPointClienteActual, Dados_);
-                        _inMessages.Increment();
-                        _inBytes.IncrementBy(readCount);
+                        _inMessages?.Increment();
+                        _inBytes?.IncrementBy(readCount);
                     }
                     else
                     {
@@ -184,7 +196,7 @@ namespace TCPServer
             }
             finally
             {
-                _connected.Decrement();
+                _connected?.Decrement();
                 // The Hashtable indexer returns null for a missing key, so this is skipped when
                 // the close path above already ran.
                 var InfoCliente = ((InfoDeUnCliente)Clientes[IDCliente]);
@@ -246,8 +258,8 @@ namespace TCPServer
                     // The counters below count the send when it is issued, not when it completes.
                     InfoCliente.Socket.Client.SendAsync(socketAsync);
 
-                    _outMessages.Increment();
-                    _outBytes.IncrementBy(bytes.Length);
+                    _outMessages?.Increment();
+                    _outBytes?.IncrementBy(bytes.Length);
                 }
             }
             catch (Exception ex)

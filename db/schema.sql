@@ -1,0 +1,1 @@
+-- Schema of the server's database (MariaDB, lower_case_table_names=1). Loaded by setup.sh.
