@@ -100,6 +100,7 @@ namespace Funcoes
 
             public string cloud_id_empresa;
             public string cloud_senha_empresa;
+            public string cloud_url;
 
             public bool HLS_ativo;
             public string HLS_key;
@@ -115,6 +116,16 @@ namespace Funcoes
             public string DeviceGateway_senha;
 
             public bool imagens_monitoramento_todos_eventos;
+
+            public string IP_SERVER_GPRS_ETH;
+            public string backup_diretorio;
+            public string internet_url_destino;
+            public bool internet_verificar_conexao;
+            public int servicos_tempo_supervisao;
+            public bool servidor_reciclar_processos_tcp;
+            public int servidor_reciclar_processos_tcp_intervalor;
+            public bool servidor_reinicio_automatico_software;
+            public int servidor_reinicio_automatico_software_tempo;
 
 
         }
@@ -240,6 +251,7 @@ namespace Funcoes
 
                         _capturaframe.cloud_id_empresa = Convert.ToString(dr["cloud_id_empresa"]);
                         _capturaframe.cloud_senha_empresa = Convert.ToString(dr["cloud_senha_empresa"]);
+                        _capturaframe.cloud_url = Convert.ToString(dr["cloud_url"]);
 
                         // The HLS_ fields are read from the imagens_ columns. Renaming either side
                         // means keeping this mapping in step.
@@ -257,6 +269,16 @@ namespace Funcoes
                         _capturaframe.DeviceGateway_senha = Convert.ToString(dr["DeviceGateway_senha"]);
 
                         _capturaframe.imagens_monitoramento_todos_eventos = Convert.ToBoolean( dr["imagens_monitoramento_todos_eventos"] );
+
+                        _capturaframe.IP_SERVER_GPRS_ETH = Convert.ToString(dr["IP_SERVER_GPRS_ETH"]);
+                        _capturaframe.backup_diretorio = Convert.ToString(dr["backup_diretorio"]);
+                        _capturaframe.internet_url_destino = Convert.ToString(dr["internet_url_destino"]);
+                        _capturaframe.internet_verificar_conexao = Convert.ToBoolean(dr["internet_verificar_conexao"]);
+                        _capturaframe.servicos_tempo_supervisao = Conversions.ToInteger(dr["servicos_tempo_supervisao"]);
+                        _capturaframe.servidor_reciclar_processos_tcp = Convert.ToBoolean(dr["servidor_reciclar_processos_tcp"]);
+                        _capturaframe.servidor_reciclar_processos_tcp_intervalor = Conversions.ToInteger(dr["servidor_reciclar_processos_tcp_intervalor"]);
+                        _capturaframe.servidor_reinicio_automatico_software = Convert.ToBoolean(dr["servidor_reinicio_automatico_software"]);
+                        _capturaframe.servidor_reinicio_automatico_software_tempo = Conversions.ToInteger(dr["servidor_reinicio_automatico_software_tempo"]);
 
                     }
                 }

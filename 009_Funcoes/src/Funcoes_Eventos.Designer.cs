@@ -17,6 +17,7 @@ namespace Funcoes
     {
         public Funcoes_Eventos() : base()
         {
+            Notifica_ += notifica;
         }
 
         private bool disposed = false;

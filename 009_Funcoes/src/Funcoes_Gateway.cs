@@ -477,8 +477,8 @@ namespace Funcoes
                             argumento = _camera.descricao + " - " + _regiao.descricao;
                             if (parametros_.HLS_captura_frame && _regiao.captura_frame)
                             {
-                                string hls_server = "http://" + parametros_.HLS_server_host + ":" + parametros_.HLS_server_port + "/image/?key=HLS_KEY_PLACEHOLDER&cam=" + _camera.id;
-                                string file_frame = parametros_.HLS_dir_captura_frames + "\\";
+                                string hls_server = "http://" + parametros_.HLS_server_host + ":" + parametros_.HLS_server_port + "/image/?key=" + parametros_.HLS_key + "&cam=" + _camera.id;
+                                string file_frame = parametros_.HLS_dir_captura_frames + "/";
                                 string legenda = argumento;
                                 new Task(delegate
                                 {

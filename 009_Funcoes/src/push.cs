@@ -41,7 +41,7 @@ namespace Funcoes
                 string json = this.notify(_notificacao);
 
                 byte[] data = Encoding.UTF8.GetBytes(json.ToString());
-                WebRequest request = WebRequest.Create("http://api.example/cloud/api/push/send/");
+                WebRequest request = WebRequest.Create(new Configuracoes().configuracoes().cloud_url + "/cloud/api/push/send/");
                 request.Method = "POST";
                 request.ContentLength = data.Length;
                 request.ContentType = "application/json";
@@ -71,7 +71,7 @@ namespace Funcoes
                 notificacaoLog.APIpsw = "***";
                 this.Log_?.Invoke("SEND", this.notify(notificacaoLog));
                 byte[] data = Encoding.UTF8.GetBytes(json.ToString());
-                WebRequest request = WebRequest.Create("http://api.example/cloud/api/push/send/");
+                WebRequest request = WebRequest.Create(new Configuracoes().configuracoes().cloud_url + "/cloud/api/push/send/");
                 request.Method = "POST";
                 request.ContentLength = data.Length;
                 request.ContentType = "application/json";

@@ -92,6 +92,9 @@ namespace TCPServer
             // Yield makes the caller get the task back at once, so Start can reach ReadKey.
             await Task.Yield();
 
+            // One pending accept is kept across the 2 s wake-ups: a new one on every pass left the
+            // earlier ones pending, and they took the next clients, which nobody then handled.
+            Task<TcpClient> acceptTask = null;
             while (!cancel.IsCancellationRequested)
             {
                 try
@@ -99,13 +102,14 @@ namespace TCPServer
                     // Create a timer task that will trigger in 2 seconds, 
                     // allowing for periodic checks of the cancellation token.
                     var timerTask = Task.Delay(2000);
-                    var acceptTask = listener.AcceptTcpClientAsync();
+                    acceptTask = acceptTask ?? listener.AcceptTcpClientAsync();
                     // The 2000 ms delay wakes the loop, so cancellation is noticed within about
                     // two seconds even when nobody connects.
                     await Task.WhenAny(timerTask, acceptTask);
                     if (!acceptTask.IsCompleted)
                         continue;
                     var client = await acceptTask;
+                    acceptTask = null;
                     IDClienteActual = Guid.NewGuid();
 
 
@@ -128,6 +132,7 @@ namespace TCPServer
                 }
                 catch (Exception ex)
                 {
+                    acceptTask = null;
                     var ex2 = ex.GetBaseException();
                     // IDClienteActual is static, so this reports the last id handed out, which may
                     // belong to an earlier client.

@@ -184,10 +184,7 @@ namespace auto_analise
                     {
                         while (rs.Read())
                         {
-                            // The configured period value is the threshold a row's count is
-                            // compared against, so the number of hours and the minimum number of
-                            // false triggers are the same number; changing one changes the other.
-                            if((int)rs["disparos"] >= configs_.configuracoes().periodo_horas_disparos)
+                            if(Convert.ToInt32(rs["disparos"]) >= configs_.configuracoes().numero_disparos)
                             {
                                 Console.Write("Processando dados Conta:" + (string)rs["conta"]);
                                 //

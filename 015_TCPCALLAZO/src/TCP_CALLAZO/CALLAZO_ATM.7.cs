@@ -154,40 +154,6 @@ namespace TCP_CALLAZO
             public Callazo_ATM.Status_PGM Status_PGM_12_19;
         }
         /// <summary>
-        /// Reduced status record kept for the 2000 and 3000 panel models. It has no fault, PGM or
-        /// keypad fields.
-        /// </summary>
-        public struct Status_parcial_inf_2000_3000
-        {
-            public Callazo_ATM.Status_zonas_abertas_ status_1_abertas_1_8;
-            public Callazo_ATM.Status_zonas_abertas_ status_2_abertas_9_16;
-            public Callazo_ATM.Status_zonas_abertas_ status_3_abertas_17_24;
-            public Callazo_ATM.Status_zonas_abertas_ status_4_abertas_25_32;
-            public Callazo_ATM.Status_zonas_abertas_ status_5_abertas_33_40;
-            public Callazo_ATM.Status_zonas_abertas_ status_6_abertas_41_48;
-            public Callazo_ATM.Status_zonas_violadas_ status_7_violadas_1_8;//tamper
-            public Callazo_ATM.Status_zonas_violadas_ status_8_violadas_9_16;//tamper
-            public Callazo_ATM.Status_zonas_violadas_ status_9_violadas_17_24;//tamper
-            public Callazo_ATM.Status_zonas_violadas_ status_10_violadas_25_32;//tamper
-            public Callazo_ATM.Status_zonas_violadas_ status_11_violadas_33_40;//tamper
-            public Callazo_ATM.Status_zonas_violadas_ status_12_violadas_41_48;//tamper
-            public Callazo_ATM.Status_zonas_anuladas_ status_13_anuladas_1_8;
-            public Callazo_ATM.Status_zonas_anuladas_ status_14_anuladas_9_16;
-            public Callazo_ATM.Status_zonas_anuladas_ status_15_anuladas_17_24;
-            public Callazo_ATM.Status_zonas_anuladas_ status_16_anuladas_25_32;
-            public Callazo_ATM.Status_zonas_anuladas_ status_17_anuladas_33_40;
-            public Callazo_ATM.Status_zonas_anuladas_ status_18_anuladas_41_48;
-            public byte modelo_central;
-            public byte versao;
-            public Callazo_ATM.particoes_ativas_ particoes_ativadas;
-            public string hora;
-            public string minuto;
-            public string dia;
-            public string mes;
-            public string ano;
-            public decimal nivel_bateria;
-        }
-        /// <summary>
         /// Each of these eight-field structs holds one byte split into flags, zona_1 .. zona_8 and
         /// bit0 .. bit7. Each field is expected to be 0 or 1. Which bit maps to zona_1 depends on
         /// the decoder that fills the struct.

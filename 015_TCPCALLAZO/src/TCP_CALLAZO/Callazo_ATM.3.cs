@@ -22,15 +22,11 @@ using System.Runtime.Serialization.Formatters.Binary;
 
 using System.Reflection.Emit;
 using System.Runtime.CompilerServices;
-using FuncoesBanco;
-using static FuncoesGerais.Funcoes_gerais;
 using System.ComponentModel.Design;
 using System.Xml.Serialization;
 using System.Data.Common;
-using Pacote_Recebido_TCP;
 
 using Microsoft.VisualBasic;
-using TCP_GT30;
 
 
 namespace TCP_CALLAZO

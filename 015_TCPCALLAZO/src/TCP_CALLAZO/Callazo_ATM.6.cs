@@ -607,7 +607,7 @@ namespace TCP_CALLAZO
                 byte syb6 = Dec_Byte_(DateTime.Now.Month);
                 byte syb7 = Dec_Byte_(Convert.ToInt32(DateTime.Now.Year.ToString().Substring(2, 2)));
 
-                byte TAM = 0x05;
+                byte TAM = 0x0B;
                 byte CON = 0xE7;
                 byte padding = 0x07;
                 byte CON4 = 0x18;

@@ -1,5 +1,4 @@
 using System;
-using static Funcoes.Funcoes;
 
 namespace TCP_CALLAZO
 {
@@ -7,15 +6,6 @@ namespace TCP_CALLAZO
     partial class Callazo_ATM
     {
 
-        public struct conexao_
-        {
-            public byte operador;
-            public byte comando;
-            public byte canal;
-            public string conta;
-            public string MAC;
-            public byte CKS;
-        }
         /// <summary>
         /// Connection packet. It needs at least 9 bytes, or the indexing throws
         /// IndexOutOfRangeException. The conta field comes from bytes 3 and 4 and the MAC field
@@ -38,18 +28,6 @@ namespace TCP_CALLAZO
         }
 
 
-        public struct evento_
-        {
-            public byte operador;
-            public byte Comando;
-            public string CANAL;
-            public string Conta;
-            public string Protocolo;
-            public string Evento;
-            public string Particao;
-            public string Us_Zn;
-            public byte CKS;
-        }
         /// <summary>
         /// Event packet of at least 19 bytes. Conversion.Hex gives no leading zero (0x05 gives
         /// "5"), so each byte goes through converte_ before the parts are joined. CANAL is the only
@@ -87,13 +65,6 @@ namespace TCP_CALLAZO
             return e;
         }
 
-        public struct Versao_
-        {
-            public byte Operador;
-            public byte Comando;
-            public string versao;
-            public byte CKS;
-        }
         /// <summary>
         /// Version packet of 8 bytes. Bytes 2 to 6 become five characters through Chr, which uses
         /// the system ANSI code page for values above 127.
@@ -113,13 +84,6 @@ namespace TCP_CALLAZO
         }
 
 
-        public struct Modelo_
-        {
-            public byte Operador;
-            public byte Comando;
-            public string Modelo;
-            public byte CKS;
-        }
         /// <summary>
         /// Model packet of 11 bytes, with an eight-character model name in bytes 2 to 9.
         /// </summary>
@@ -138,13 +102,6 @@ namespace TCP_CALLAZO
         }
 
 
-        public struct MAC_
-        {
-            public byte Operador;
-            public byte Comando;
-            public string MAC;
-            public byte CKS;
-        }
         /// <summary>
         /// Unlike conexao, this MAC is read as six characters from bytes 2 to 7, not as hex of raw
         /// bytes. The packet needs 9 bytes.
@@ -165,13 +122,6 @@ namespace TCP_CALLAZO
         }
 
 
-        public struct IMEI_
-        {
-            public byte Operador;
-            public byte Comando;
-            public string IMEI;
-            public byte CKS;
-        }
         /// <summary>
         /// IMEI packet of 18 bytes, with fifteen characters in bytes 2 to 16.
         /// </summary>
@@ -191,13 +141,6 @@ namespace TCP_CALLAZO
         }
 
 
-        public struct RESPOSTA_H2_
-        {
-            public byte Operador;
-            public byte Comando;
-            public string REPOSTA;
-            public byte CKS;
-        }
         /// <summary>
         /// Signal packet of 4 bytes. Byte 2 goes through hex_to_Dec_ and is stored as text.
         /// </summary>
@@ -213,13 +156,6 @@ namespace TCP_CALLAZO
                 CKS = pacote_[3]
             };
             return e_;
-        }
-        public struct MODEM_GPRS_
-        {
-            public byte Operador;
-            public byte Comando;
-            public string PRESENTE;
-            public byte CKS;
         }
         /// <summary>
         /// Modem packet of 4 bytes. The presence byte is kept as its hex text without padding, so
@@ -239,16 +175,6 @@ namespace TCP_CALLAZO
             return e_;
         }
 
-        public struct DATA_HORA_
-        {
-            public byte Operador;
-            public byte Comando;
-            public DateTime DATA_TIME;
-            public string DATA_;
-            public string HORA_;
-            public byte CKS;
-
-        }
         /// <summary>
         /// Date and time packet. It needs at least 10 bytes, with the CKS byte at index 9.
         /// </summary>
@@ -273,12 +199,6 @@ namespace TCP_CALLAZO
             e_.HORA_ = formata_zero(Microsoft.VisualBasic.Conversion.Hex(pacote_[6])) + ":" + formata_zero(Microsoft.VisualBasic.Conversion.Hex(pacote_[7])) + ":" + formata_zero(Microsoft.VisualBasic.Conversion.Hex(pacote_[8]));
             e_.CKS = pacote_[9];
             return e_;
-        }
-        public struct SOLICITADA_DATA_HORA_
-        {
-            public byte Operador;
-            public byte Comando;
-            public byte Funcao;
         }
         /// <summary>
         /// Request packet of only 3 bytes, with no CKS field.

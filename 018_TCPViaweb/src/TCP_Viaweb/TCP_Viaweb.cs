@@ -50,6 +50,7 @@ namespace TCP_Viaweb
         {
             Funcoes_ = new Funcoes_comum();
             Funcoes_Eventos_ = new Funcoes_Eventos();
+            LogHelper.Setup("viaweb");
         }
 
         public static Funcoes_comum Funcoes_
@@ -442,11 +443,11 @@ namespace TCP_Viaweb
         {
             ViaWeb _ViaWeb_ = new ViaWeb();
 
-            EndPoint EndPointCliente = _myEndePoint(Evento.ip, 0);
-
             // processa o evento
             if (Evento.acao == "evento")
             {
+                EndPoint EndPointCliente = _myEndePoint(Evento.ip, 0);
+
                 // informação de evento interno
                 if (Evento.eventoInterno == 1)
                 {
