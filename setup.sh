@@ -13,6 +13,9 @@ if [ -n "$need" ]; then
   DEBIAN_FRONTEND=noninteractive apt-get install -y $need
 fi
 
+# The programs run with LANG=pt_BR.UTF-8: with the locale generated, Mono's console writes UTF-8.
+locale -a | grep -qi '^pt_BR.utf8$' || localedef -i pt_BR -f UTF-8 pt_BR.UTF-8 || true
+
 # As on the Windows servers the code was written for, table names are not case-sensitive.
 cat > /etc/mysql/mariadb.conf.d/99-servidor.cnf <<'CNF'
 [mysqld]
