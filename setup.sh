@@ -8,6 +8,7 @@ need=""
 command -v mono >/dev/null || need="$need mono-complete"
 command -v mysqld >/dev/null || command -v mariadbd >/dev/null || need="$need mariadb-server"
 command -v xvfb-run >/dev/null || need="$need xvfb"
+command -v gcc >/dev/null || need="$need gcc"
 if [ -n "$need" ]; then
   apt-get update
   DEBIAN_FRONTEND=noninteractive apt-get install -y $need

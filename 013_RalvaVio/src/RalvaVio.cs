@@ -36,7 +36,7 @@ namespace RalvaVio
         private static Funcoes.Funcoes_Eventos _Funcoes_Eventos_;
         public static String rootPath = System.Environment.CurrentDirectory;
         
-        private static Configuracoes _configs_;
+        private static Funcoes.Configuracoes _configs_;
         private static Licenca _licenca_;
 
         private static String AppVersion
@@ -48,7 +48,7 @@ namespace RalvaVio
             }
         }
 
-        public static Configuracoes.parametros parametros;
+        public static Funcoes.Configuracoes.parametros_ parametros;
         public static List<Processo> Processos = new List<Processo>();
 
         public static ContextMenu menu;
@@ -68,7 +68,7 @@ namespace RalvaVio
             Funcoes_ = new Funcoes.Funcoes_comum();
             Funcoes_Eventos_ = new Funcoes.Funcoes_Eventos();
 
-            configs_ = new Configuracoes();
+            configs_ = new Funcoes.Configuracoes();
             Licenca_ = new Licenca();
 
             LogHelper.Setup("server");
@@ -120,7 +120,7 @@ namespace RalvaVio
                 }
             }
         }
-        public static Configuracoes configs_
+        public static Funcoes.Configuracoes configs_
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
             get
@@ -220,7 +220,7 @@ namespace RalvaVio
                     ValidaLicenca();
 
                     SaidaLinha("Carregando Configurações do Servidor:");
-                    parametros = configs_.Carrega_Parametros();
+                    parametros = configs_.configuracoes();
                     SaidaColuna("OK", ConsoleColor.Green);                    
                     SaidaLinha("Removendo Comandos antigos:");
                     // Clears any remote command left in the table, so BuscaComandos does not act
@@ -621,7 +621,7 @@ namespace RalvaVio
             try
             {
                 Log("Carregando " + nomeProcesso);
-                System.Diagnostics.Process[] runningInstance = System.Diagnostics.Process.GetProcessesByName(nomeProcesso);
+                System.Diagnostics.Process[] runningInstance = ProcessosPorNome(nomeProcesso);
                 if (runningInstance.Length > 0)
                 {
                     if (runningInstance[0].Responding)
@@ -660,7 +660,7 @@ namespace RalvaVio
         {
             try
             {
-                System.Diagnostics.Process[] runningInstance = System.Diagnostics.Process.GetProcessesByName(executavel);
+                System.Diagnostics.Process[] runningInstance = ProcessosPorNome(executavel);
                 if (runningInstance.Length < 1)
                 {
                     Task tarefa_1 = new Task(() =>
@@ -694,7 +694,7 @@ namespace RalvaVio
                 Arguments = diretorio,
                 WorkingDirectory = rootPath,
                 WindowStyle = ProcessWindowStyle.Hidden,
-                FileName = rootPath + "\\BackupDataBase.exe",
+                FileName = Path.Combine(rootPath, "BackupDataBase.exe"),
             };
             processo.EnableRaisingEvents = true;
             processo.ErrorDataReceived += new DataReceivedEventHandler(proc_ErrorDataReceived);
@@ -729,7 +729,9 @@ namespace RalvaVio
                     Arguments = parametro + " " + argumento + " false",
                     WorkingDirectory = rootPath,
                     WindowStyle = ProcessWindowStyle.Hidden,
-                    FileName = rootPath + "\\" + executavel + ".exe"
+                    // Path.Combine: under Mono a backslash in this path makes the started program look for
+                    // its DLLs in the folder above rootPath.
+                    FileName = Path.Combine(rootPath, executavel + ".exe")
                 };
 
                 // ACK is the number of one-second ticks left before Processa_ACK treats the
@@ -809,7 +811,7 @@ namespace RalvaVio
                 if (!ParandoServidor)
                 {
                     Process p = (Process)sender;
-                    Console.WriteLine(DateTime.Now.ToLongTimeString() + " - " + Console.Title + "\\> " + p.ProcessName + ", aguardando!");
+                    Console.WriteLine(DateTime.Now.ToLongTimeString() + " - " + Console.Title + "\\> " + Path.GetFileNameWithoutExtension(p.StartInfo.FileName) + ", aguardando!");
                     // Found by OS id. An exit with no entry, such as a backup, only prints a
                     // message.
                     if (Processos.Exists(x => x.id == p.Id))
@@ -875,7 +877,9 @@ namespace RalvaVio
                 }
 
                 Process p = (Process)sender;
-                if (p.Responding)
+                // A program without a window counts as responding, as Windows answers for it (Mono
+                // answers false for every process).
+                if (p.Responding || p.MainWindowHandle == IntPtr.Zero)
                     if (Processos.Exists(x => x.id == p.Id))
                     {
                         Processo processo = Processos.Find(x => x.id == p.Id);
@@ -1017,7 +1021,7 @@ namespace RalvaVio
                     Arguments = parametro + " " + argumento.ToString(),
                     WorkingDirectory = rootPath,
                     WindowStyle = ProcessWindowStyle.Hidden,
-                    FileName = rootPath + "\\" + executavel + ".exe"
+                    FileName = Path.Combine(rootPath, executavel + ".exe")
                 };
 
                 Processo p = new Processo();
@@ -1078,15 +1082,35 @@ namespace RalvaVio
         /// </summary>
         private static void FechaProcesso(String processo)
         {
-            System.Diagnostics.Process[] runningInstance = System.Diagnostics.Process.GetProcessesByName(processo);
+            System.Diagnostics.Process[] runningInstance = ProcessosPorNome(processo);
             foreach (System.Diagnostics.Process myApp in runningInstance)
             {
                 myApp.Kill();
             }
         }
+        /// <summary>
+        /// GetProcessesByName plus the programs this server started and still runs under that name:
+        /// Mono names every Mono program "mono-sgen", so by name alone it finds none of them there.
+        /// </summary>
+        private static System.Diagnostics.Process[] ProcessosPorNome(String nome)
+        {
+            List<System.Diagnostics.Process> lista = new List<System.Diagnostics.Process>(System.Diagnostics.Process.GetProcessesByName(nome));
+            foreach (Processo p in Processos.ToArray())
+            {
+                try
+                {
+                    if (p.Nome == nome && !p._Processo.HasExited && !lista.Exists(x => x.Id == p.id))
+                        lista.Add(p._Processo);
+                }
+                catch (Exception)
+                {
+                }
+            }
+            return lista.ToArray();
+        }
         private static void FechaPortComm()
         {
-            System.Diagnostics.Process[] runningInstance = System.Diagnostics.Process.GetProcessesByName("PortCOMM");
+            System.Diagnostics.Process[] runningInstance = ProcessosPorNome("PortCOMM");
             foreach (System.Diagnostics.Process myApp in runningInstance)
             {
                 myApp.Kill();
@@ -1213,7 +1237,7 @@ namespace RalvaVio
                     }
                 }
                 // ************************** AUTO ANALISE **********************
-                if (parametros.hora_processamento + "20" == DateTime.Now.ToLongTimeString())
+                if (parametros.hora_processamento + ":20" == DateTime.Now.ToLongTimeString())
                 {
                     if (parametros.analise_ocorrencias)
                     {
@@ -1428,7 +1452,7 @@ namespace RalvaVio
                             Console.WriteLine(Console.Title + "> Aplicando novas configurações!");
                             // Replaces the parameters object the timer reads each tick. The new
                             // values take effect from the next tick.
-                            parametros = configs_.Carrega_Parametros();
+                            parametros = configs_.configuracoes();
                         }
                         // Reinicia KEYID
                         if (_status == 11)
@@ -1471,9 +1495,10 @@ namespace RalvaVio
                         // Backup BD manual
                         if (_status == 15)
                         {
-                            // Adds "\manual\" under the backup directory, so manual backups go to
-                            // their own folder.
-                            Task tarefa = new Task(() => { executa_backup(parametros.backup_diretorio + "\\manual\\"); });
+                            // Adds "manual" under the backup directory, so manual backups go to
+                            // their own folder (Path.Combine: under Mono a backslash in an argument is
+                            // an escape, and a trailing one stops the start).
+                            Task tarefa = new Task(() => { executa_backup(Path.Combine(parametros.backup_diretorio, "manual")); });
                             tarefa.Start();
                         }
                     }
@@ -1557,12 +1582,12 @@ namespace RalvaVio
                     // name, not just this one.
                     if (p.Supervisao)
                     {
-                        System.Diagnostics.Process[] runningInstance = System.Diagnostics.Process.GetProcessesByName(p.Nome);
+                        System.Diagnostics.Process[] runningInstance = ProcessosPorNome(p.Nome);
                         foreach (System.Diagnostics.Process myApp in runningInstance)
                         {
                             myApp.Kill();
                         }
-                        if (System.Diagnostics.Process.GetProcessesByName(p.Nome).Length > 0)
+                        if (ProcessosPorNome(p.Nome).Length > 0)
                         {
                             Console.WriteLine(DateTime.Now.ToLongTimeString() + " - " + Console.Title + "\\> " + p.Nome + " - preparando para fechar....");
                             p._Processo.Kill();
@@ -1584,7 +1609,7 @@ namespace RalvaVio
                     }
                     else
                     {
-                        if (System.Diagnostics.Process.GetProcessesByName(p.Nome).Length > 0)
+                        if (ProcessosPorNome(p.Nome).Length > 0)
                         {
                             p._Processo.Kill();
                             Console.ForegroundColor = ConsoleColor.Yellow;
