@@ -56,8 +56,8 @@ namespace config_server
             }
 
             UserDownload1.Visible = true;
-            UserDownload1.start("mysql-5.1.42-winx64", "https://downloads.mysql.com/archives/get/p/23/file/mysql-5.5.62-winx64.msi", Directory.GetParent(Application.ExecutablePath).FullName + @"\mysql-5.5.62-winx64.msi");
-            Label2.Text += Environment.NewLine + "Baixando: https://downloads.mysql.com/archives/get/p/23/file/mysql-5.5.62-winx64.msi";
+            UserDownload1.start("mysql-5.1.42-winx64", Properties.Settings.Default.url_mysql, Directory.GetParent(Application.ExecutablePath).FullName + @"\mysql-5.5.62-winx64.msi");
+            Label2.Text += Environment.NewLine + "Baixando: " + Properties.Settings.Default.url_mysql;
         }
 
         private void Button5_Click(object sender, System.EventArgs e)

@@ -124,7 +124,7 @@ namespace config_server
 			catch (MySqlException ex)
 			{
 				log("Revise os dados digitados ou se o servidor está ON-LINE, não foi possível estabelecer uma conexão!");
-				int number = ex.Number;
+				int number = (ex.InnerException as MySqlException)?.Number ?? ex.Number;
 				if (number == 1045)
 				{
 					log("Usuário ou senha inválidos!");
@@ -215,6 +215,7 @@ namespace config_server
 				streamWriter.WriteLine("[PASSWORD]");
 				streamWriter.WriteLine(txt_senha.Text);
 				streamWriter.Close();
+				File.Copy(Application.StartupPath + @"\sysmon.ini", Application.StartupPath + @"\tortaren.ini", true);
 				log("Arquivo INI configurado com sucesso!");
 			}
 			catch (Exception ex)

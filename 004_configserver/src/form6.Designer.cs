@@ -4,6 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Windows.Forms;
 using Ionic.Zip;
+using ZipFile = Ionic.Zip.ZipFile;
 using System.Threading.Tasks;
 namespace config_server
 {
@@ -437,7 +438,7 @@ namespace config_server
 				if (op == DialogResult.Yes)
 				{
 					UserDownload1.Visible=true;
-					UserDownload1.start("www", "http://www.vendor.example/repositorio/intranet/www.zip", System.IO.Directory.GetParent(System.Windows.Forms.Application.ExecutablePath).FullName + "\\www.zip");
+					UserDownload1.start("www", Properties.Settings.Default.url_intranet, System.IO.Directory.GetParent(System.Windows.Forms.Application.ExecutablePath).FullName + "\\www.zip");
 				}
 				else if (op == DialogResult.No)
 				{
@@ -449,7 +450,7 @@ namespace config_server
             else
             {
                 UserDownload1.Visible = true;
-                UserDownload1.start("www", "http://www.vendor.example/repositorio/intranet/www.zip", System.IO.Directory.GetParent(System.Windows.Forms.Application.ExecutablePath).FullName + "\\www.zip");
+                UserDownload1.start("www", Properties.Settings.Default.url_intranet, System.IO.Directory.GetParent(System.Windows.Forms.Application.ExecutablePath).FullName + "\\www.zip");
             }
 		}
 

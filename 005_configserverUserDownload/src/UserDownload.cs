@@ -90,7 +90,7 @@ namespace config_server_UserDownload
 
 					// A failed request is reported as cancelled, after Erro_download has been
 					// raised.
-					completo(true);
+					this.Invoke(completo, true);
 
 					return;
 				}
@@ -99,7 +99,7 @@ namespace config_server_UserDownload
 
 				AlterarTextosSafe alterartextos = new AlterarTextosSafe(this.AlterarTextos);
 
-				alterartextos(length, 0, 0, 0);
+				this.Invoke(alterartextos, length, 0, 0, 0.0);
 
 				// FileMode.Create overwrites any existing file at this path.
 				FileStream fs = new FileStream(this.whereToSave, FileMode.Create);
@@ -125,7 +125,7 @@ namespace config_server_UserDownload
 					position += bytesread;
 					int pctdown = (int)((position / (double)length) * 100);
 					//Mostra a velocidade do download
-					alterartextos(length, position, pctdown, speed);
+					this.Invoke(alterartextos, length, position, pctdown, speed);
 					//Si retornar 0 sem dados, final
 
 					if (bytesread == 0)
@@ -167,7 +167,7 @@ namespace config_server_UserDownload
 
 					DownloadCompletoSafe completo = new DownloadCompletoSafe(this.DownloadComplete);
 
-					completo(true);
+					this.Invoke(completo, true);
 					return;
 				}
 
@@ -175,7 +175,7 @@ namespace config_server_UserDownload
 
 				DownloadCompletoSafe completo1 = new DownloadCompletoSafe(this.DownloadComplete);
 
-				completo1(false);
+				this.Invoke(completo1, false);
 			}
 			catch (Exception ex)
 			{
