@@ -469,7 +469,7 @@ public class DRALELIN_Ultra
         string valor_conv;
         valor_conv = Convert.ToString((Convert.ToInt32(dado, 16)), 2);
 
-        for (int i = 0; i <= 8 - valor_conv.Length - 1; i++)
+        for (int limite = 8 - valor_conv.Length - 1, i = 0; i <= limite; i++)
         {
             valor_conv = valor_conv.Insert(0, "0");
         }

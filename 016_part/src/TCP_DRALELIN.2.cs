@@ -13,7 +13,7 @@ using Newtonsoft.Json;
 using System.Threading.Tasks;
 
 
-static class TCP_DRALELIN
+static partial class TCP_DRALELIN
 {
     private static System.Timers.Timer aTimer;
     public static TCPServer.TCPServer TCP_Server { get; set; }

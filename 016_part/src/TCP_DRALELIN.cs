@@ -4,21 +4,12 @@ using System.Threading.Tasks;
 using Funcoes;
 using static Funcoes.Funcoes_comum;
 using Funcoes;
-using static Funcoes.Funcoes_eventos;
 using Funcoes;
-using static Funcoes.Check.Validacoes;
 using Funcoes;
-using static Funcoes.Funcoes_url;
 using Funcoes;
-using static Funcoes.Funcoes_sql;
 using Funcoes;
-using static Funcoes.Funcoes_ws;
 
-using static TCP_DRALELIN.Modulos.DRALELIN.ModuloDRALELIN;
-using static TCP_DRALELIN.Modulos.DRALELIN.Receptor_Buffer;
-using TCP_DRALELIN.Modulos.DRALELIN;
 using System.Runtime;
-using TCP_DRALELIN.Modulos.DRALELIN.MonitoramentoSuporte;
 
 internal static partial class TCP_DRALELIN
 {
@@ -60,7 +51,7 @@ internal static partial class TCP_DRALELIN
                 // The check runs on the thread pool, but .Result blocks until it ends, so the
                 // steps below still run in order. A true result admits the panel; false sends no
                 // reply at all and only records the refusal.
-                bool bloqueado_eth = Task.Factory.StartNew(() => modulo_bloqueado_pendente(dralelin_central_.NS_)).Result;
+                bool bloqueado_eth = Task.Factory.StartNew(() => Funcoes_.testa_emai_mac(dralelin_central_.NS_)).Result;
                 if (bloqueado_eth)
                 {
                     byte ID = 0x00;
@@ -82,19 +73,19 @@ internal static partial class TCP_DRALELIN
                     byte[] ACK_DRALELIN = { inicio, tamanho, porta_, comando, pacote, total, crc };
                     TCP_Server.EnviarDatos(IDTerminal, ACK_DRALELIN);
                     Console.WriteLine(Console.Title + "> " + EndPointCliente + " -[ " + Bytes_To_String(ACK_DRALELIN) + "]-");
-                    new Task(() => Registra_conexao_aceita(IDTerminal, dralelin_central_.NS_)).Start();
+                    if (Funcoes_.testa_conexao(dralelin_central_.NS_) == false) { new Task(() => Funcoes_Eventos_.add_evento(IDTerminal, EndPointCliente, dralelin_central_.status_.CONTAS[1], "R250", "00", "000", "0", "JFL - Interno", "0")).Start(); }
 
-                    // Conecta is told the model, MAC and firmware of the bus panel. The status
-                    // request further down is sent only if the adjustment that follows also
-                    // succeeds.
-                    bool conecta = Task.Factory.StartNew(() => Conecta(IDTerminal, _IPEndPoint.Address.ToString(), _IPEndPoint.Port.ToString(), dralelin_central_.NS_, null, dralelin_central_.firmware_, dralelin_central_.versao_, dralelin_central_.MODELO_, dralelin_central_.MAC_, "")).Result;
+                    // The connection is stored on the account with the model, version, operator
+                    // and route of the bus panel. The status request further down is sent only
+                    // if the adjustment that follows also succeeds.
+                    bool conecta = Task.Factory.StartNew(() => Funcoes_JFL_.atualiza_conexao_jfl(dralelin_central_.status_.CONTAS[1], IDTerminal, ip, porta, true, dralelin_central_.MODELO_, dralelin_central_.VERSAO_, dralelin_central_.Operadora_, Convert.ToInt32(dralelin_central_.VIA_), Convert.ToInt32(dralelin_central_.IP_), Convert.ToInt32(dralelin_central_.SIMCARD_))).Result;
                     if (conecta == true) { Console.WriteLine(Console.Title + "> " + EndPointCliente + " -[NS: " + dralelin_central_.NS_ + "]- OK "); }
                     else { Console.WriteLine(Console.Title + "> " + EndPointCliente + " - Não foi possivel conectar!"); }
-                    // This runs only after Conecta has finished, so the module adjustment acts on
-                    // a socket that is already registered. CONTAS[1] is the account passed on,
-                    // both here and in the refusal log.
+                    // This runs only after the connection is stored, so the model adjustment finds
+                    // the client by this connection. CONTAS[1] is the account passed on, both in
+                    // the connection and in the refusal log.
                     bool ajusta_modulo = Task.Factory.StartNew(() =>
-                    Ajusta_modulo_dralelin(dralelin_central_.NS_, dralelin_central_.IMEI_, dralelin_central_.modelo_, dralelin_central_.MAC_, dralelin_central_.status_.CONTAS[1], dralelin_central_.versao_, _IPEndPoint.Address.ToString(), true)).Result;
+                    Funcoes_JFL_.ajusta_modelo_jfl(IDTerminal, ip, porta, dralelin_central_.MODELO_, dralelin_central_.VERSAO_, dralelin_central_.Operadora_)).Result;
 
                     if (ajusta_modulo == true)
                     {
@@ -118,7 +109,7 @@ internal static partial class TCP_DRALELIN
                 }
                 else
                 {
-                    new Task(() => Registra_conexao_negada(IDTerminal, dralelin_central_.NS_)).Start();
+                    new Task(() => Funcoes_.add_modulo_novo_pendente(ip, dralelin_central_.IMEI_, dralelin_central_.MAC_, dralelin_central_.NS_, dralelin_central_.status_.CONTAS[1], "2", dralelin_central_.MODELO_, dralelin_central_.VERSAO_)).Start();
                     Console.WriteLine(Console.Title + "> " + EndPointCliente + " - NS: " + dralelin_central_.NS_ + " Conta:" + dralelin_central_.status_.CONTAS[1] + " - Bloqueado/Negado ETH");
                 }
 
@@ -129,13 +120,13 @@ internal static partial class TCP_DRALELIN
             {
 
                 // Bus command 2A is the connection request from an M300+ module. Its status is
-                // stored right after a successful Conecta.
-                var m_300_mais_class = new DRALELIN_M300_MAIS();
+                // stored right after the connection is stored.
+                var m_300_mais_class = new JFL_M300_MAIS();
                 var dralelin_modulo_ = m_300_mais_class.trata_modulo(dados);
 
                 Console.WriteLine(Console.Title + "> " + EndPointCliente + " -[NS: " + dralelin_modulo_.NS_ + " ]- PEDIDO CONEXAO M300+!");
 
-                bool bloqueado_eth = Task.Factory.StartNew(() => modulo_bloqueado_pendente(dralelin_modulo_.NS_)).Result;
+                bool bloqueado_eth = Task.Factory.StartNew(() => Funcoes_.testa_emai_mac(dralelin_modulo_.NS_)).Result;
 
 
                 if (bloqueado_eth)
@@ -154,10 +145,10 @@ internal static partial class TCP_DRALELIN
                     byte[] ACK_DRALELIN = { inicio, tamanho, porta_, comando, pacote, total, crc };
                     TCP_Server.EnviarDatos(IDTerminal, ACK_DRALELIN);
                     Console.WriteLine(Console.Title + "> " + EndPointCliente + " -[ " + Bytes_To_String(ACK_DRALELIN) + "]-");
-                    new Task(() => Registra_conexao_aceita(IDTerminal, dralelin_modulo_.NS_)).Start();
+                    if (Funcoes_.testa_conexao(dralelin_modulo_.NS_) == false) { new Task(() => Funcoes_Eventos_.add_evento(IDTerminal, EndPointCliente, dralelin_modulo_.status_mod.CONTA, "R250", "00", "000", "0", "JFL - Interno", "0")).Start(); }
 
 
-                    bool conecta = Task.Factory.StartNew(() => Conecta(IDTerminal, _IPEndPoint.Address.ToString(), _IPEndPoint.Port.ToString(), dralelin_modulo_.NS_, null, "", "", "", dralelin_modulo_.MAC_, dralelin_modulo_.MODELO)).Result;
+                    bool conecta = Task.Factory.StartNew(() => Funcoes_JFL_.atualiza_conexao_jfl(dralelin_modulo_.status_mod.CONTA, IDTerminal, ip, porta, true, dralelin_modulo_.MODELO_, dralelin_modulo_.VERSAO_, dralelin_modulo_.Operadora_, Convert.ToInt32(dralelin_modulo_.VIA_), Convert.ToInt32(dralelin_modulo_.IP_), Convert.ToInt32(dralelin_modulo_.SIMCARD_))).Result;
                     if (conecta == true)
                     {
                         Console.WriteLine(Console.Title + "> " + EndPointCliente + " -[NS: " + dralelin_modulo_.NS_ + "]- OK ");
@@ -182,7 +173,7 @@ internal static partial class TCP_DRALELIN
                     else { Console.WriteLine(Console.Title + "> " + EndPointCliente + " - Não foi possivel conectar"); }
 
 
-                    bool ajusta_modulo = Task.Factory.StartNew(() => Ajusta_modulo_dralelin(dralelin_modulo_.NS_, dralelin_modulo_.modelo_, dralelin_modulo_.status_mod.CONTA, dralelin_modulo_.firmware, dralelin_modulo_.status_mod.VERSAO, _IPEndPoint.Address.ToString(), true)).Result;
+                    bool ajusta_modulo = Task.Factory.StartNew(() => Funcoes_JFL_.ajusta_modelo_jfl(IDTerminal, ip, porta, dralelin_modulo_.MODELO_, dralelin_modulo_.VERSAO_, dralelin_modulo_.Operadora_)).Result;
                     if (ajusta_modulo == true)
                     {
                         Console.WriteLine(Console.Title + "> " + EndPointCliente + " -[ " + dralelin_modulo_.MODELO_ + " ]- Modelo Ajustado ! ---");
@@ -199,7 +190,7 @@ internal static partial class TCP_DRALELIN
                 //CASO  BLOQUEADO ! 
                 else
                 {
-                    new Task(() => Registra_conexao_negada(IDTerminal, dralelin_modulo_.NS_)).Start();
+                    new Task(() => Funcoes_.add_modulo_novo_pendente(ip, dralelin_modulo_.IMEI_, dralelin_modulo_.MAC_, dralelin_modulo_.NS_, dralelin_modulo_.status_mod.CONTA, "2", dralelin_modulo_.MODELO_, dralelin_modulo_.VERSAO_)).Start();
                     Console.WriteLine(Console.Title + "> " + EndPointCliente + " - NS: " + dralelin_modulo_.NS_ + " Conta:" + dralelin_modulo_.status_mod.CONTA + " - Bloqueado/Negado ETH");
 
                 }
@@ -222,7 +213,7 @@ internal static partial class TCP_DRALELIN
 
                 // The event is written on a background task and the acknowledgement below does not
                 // wait for it. The panel is therefore acknowledged even if the write fails later.
-                new Task(() => Grava_evento(D_socket, dralelin_evento, Decod_)).Start();
+                new Task(() => Funcoes_Eventos_.add_evento(IDTerminal, EndPointCliente, dralelin_evento.Conta, dralelin_evento.Evento, dralelin_evento.Particao, dralelin_evento.us_zn, "0", Decod_, dralelin_evento.Contador)).Start();
                 // Byte 21 carries the status that comes with the event. The length test keeps a
                 // short frame from throwing, and a zero byte means there is no status update to
                 // apply.
@@ -254,7 +245,7 @@ internal static partial class TCP_DRALELIN
 
                 if (gera_log == true)
                 {
-                    Funcoes_comum.text_log("[CONTA: " +
+                    text_log("[CONTA: " +
                     dralelin_evento.Conta +
                     " EVT: " +
                     dralelin_evento.Evento +
@@ -326,14 +317,14 @@ internal static partial class TCP_DRALELIN
                 byte cmd = 0x40;
                 // The keep-alive reply carries one byte derived from the per-terminal value
                 // returned by keep_dralelin_. Six bytes in total, matching length byte 0x06.
-                byte save_byte = dralelin_bus.byte_keep_live(Funcoes_DRALELIN_.keep_dralelin_(IDTerminal));
+                byte save_byte = dralelin_bus.byte_keep_live(Funcoes_JFL_.keep_jfl_(IDTerminal));
                 byte crc = (byte)(inicio ^ tamanho ^ porta_ ^ cmd ^ save_byte ^ 0x00);
 
                 byte[] resposta_keep = { inicio, tamanho, porta_, cmd, save_byte, crc };
                 TCP_Server.EnviarDatos(IDTerminal, resposta_keep);
 
-                new Task(() => Atualiza_comunicacao(IDTerminal)).Start();
-                Console.WriteLine(Console.Title + "> " + EndPointCliente + " -[ " + Funcoes_DRALELIN_.keep_dralelin_(IDTerminal) + " ]-[ " + Bytes_To_String(resposta_keep) + " ]- KEEP LIVE!");
+                new Task(() => Funcoes_.ultimo_keep_live(IDTerminal, _IPEndPoint)).Start();
+                Console.WriteLine(Console.Title + "> " + EndPointCliente + " -[ " + Funcoes_JFL_.keep_jfl_(IDTerminal) + " ]-[ " + Bytes_To_String(resposta_keep) + " ]- KEEP LIVE!");
 
             }
 
@@ -380,7 +371,7 @@ internal static partial class TCP_DRALELIN
                 {
 
 
-                    var m_300_mais_class = new DRALELIN_M300_MAIS();
+                    var m_300_mais_class = new JFL_M300_MAIS();
                     var status_modulo = m_300_mais_class.trata_status_conexao_modulo(dados);
 
                     Funcoes.Parametros_painel parametros = new();
@@ -400,7 +391,7 @@ internal static partial class TCP_DRALELIN
 
 
 
-                new Task(() => Atualiza_comunicacao(IDTerminal)).Start();
+                new Task(() => Funcoes_.ultimo_keep_live(IDTerminal, _IPEndPoint)).Start();
 
                 new Task(() => recebe_resposta_comando(dados_sock.conta_)).Start();
 
@@ -604,7 +595,7 @@ internal static partial class TCP_DRALELIN
                     // starts. The communication update is queued only after it returns.
                     recebe_resposta_comando(dados_sock.conta_);
 
-                    new Task(() => Atualiza_comunicacao(IDTerminal)).Start();
+                    new Task(() => Funcoes_.ultimo_keep_live(IDTerminal, _IPEndPoint)).Start();
 
 
 
@@ -612,7 +603,7 @@ internal static partial class TCP_DRALELIN
 
                 else if (dados_sock.modelo_ == "4B")
                 {
-                    var m_300_mais_class = new DRALELIN_M300_MAIS();
+                    var m_300_mais_class = new JFL_M300_MAIS();
                     var status_modulo = m_300_mais_class.Trata_Status_m300_mais(dados);
 
                     Funcoes.Parametros_painel parametros = new();
@@ -647,7 +638,7 @@ internal static partial class TCP_DRALELIN
                 // just the A-series list, is parsed as a bus panel.
                 if (dados_sock.modelo_ == "4B")
                 {
-                    var m_300_mais_class = new DRALELIN_M300_MAIS();
+                    var m_300_mais_class = new JFL_M300_MAIS();
                     var status_modulo = m_300_mais_class.Trata_Status_m300_mais(dados);
 
                     Funcoes.Parametros_painel parametros = new();
@@ -852,7 +843,7 @@ internal static partial class TCP_DRALELIN
                 }
 
                 new Task(() => recebe_resposta_comando(dados_sock.conta_)).Start();
-                new Task(() => Atualiza_comunicacao(IDTerminal)).Start();
+                new Task(() => Funcoes_.ultimo_keep_live(IDTerminal, _IPEndPoint)).Start();
 
             }
 
@@ -869,7 +860,7 @@ internal static partial class TCP_DRALELIN
 
                 new Task(() => resposta_comando("CONTA;" + modulo.conta_ + ";" + resposta_.Funcao + ";" + resposta_.Reposta)).Start();
 
-                new Task(() => Atualiza_comunicacao(IDTerminal)).Start();
+                new Task(() => Funcoes_.ultimo_keep_live(IDTerminal, _IPEndPoint)).Start();
 
             }
             else
@@ -919,29 +910,26 @@ internal static partial class TCP_DRALELIN
                     if (emei_mac.Status.SimCard == 0) { v_sim = 1; }
                     if (emei_mac.Status.SimCard == 1) { v_sim = 2; }
 
-                    // Conecta is started without waiting, so the table update below can run before
-                    // the socket is registered.
-                    new Task(() => Conecta(IDTerminal, ip, porta, NS_, null, "", "", "", emei_mac.MAC, "00")).Start();
-
                     bool atualiza_tabela = Task.Factory.StartNew(() =>
-                    Funcoes_.modifica_solicitacao_conexao_dralelin(
-                       NS_,
-                       emei_mac.Versao,
+                    Funcoes_JFL_.atualiza_conexao_jfl(
+                       emei_mac.CONTA_A, IDTerminal, ip, porta, true,
                        emei_mac.Modelo,
+                       emei_mac.VERSAO,
+                       emei_mac.Operadora,
                        via,
                        v_ip,
                        v_sim)).Result;
 
                     if (atualiza_tabela == true) { Console.WriteLine(Console.Title + "> " + EndPointCliente + " -[ MAC: " + NS_ + " ]- OK "); } else { Console.WriteLine(Console.Title + "> " + EndPointCliente + " - Não foi possivel conectar"); }
 
-                    bool ajusta_modulo = Task.Factory.StartNew(() => Funcoes_.Ajusta_modulo_dralelin(NS_, emei_mac.MAC, emei_mac.CONTA_A, emei_mac.firmware, emei_mac.versao, ip, true)).Result;
+                    bool ajusta_modulo = Task.Factory.StartNew(() => Funcoes_JFL_.ajusta_modelo_jfl(IDTerminal, ip, porta, emei_mac.Modelo, emei_mac.VERSAO, emei_mac.Operadora)).Result;
 
                     if (ajusta_modulo == true) { Console.WriteLine(Console.Title + "> " + EndPointCliente + " -[ " + emei_mac.Modelo + " ] - Modelo Ajustado ! -"); }
                     else { Console.WriteLine(Console.Title + "> " + EndPointCliente + " - Erro ao Ajustar! -"); }
                 }
                 else
                 {
-                    new Task(() => Registra_conexao_negada(IDTerminal, NS_)).Start();
+                    new Task(() => Funcoes_.add_modulo_novo_pendente(ip, emei_mac.IMEI, emei_mac.MAC, "-", emei_mac.CONTA_A, "2", emei_mac.Modelo, emei_mac.VERSAO)).Start();
 
                     Console.WriteLine(Console.Title + "> " + EndPointCliente + " -[ MAC: " + NS_ + " ] [ Conta:" + emei_mac.CONTA_A + "]- Bloqueado/Negado ETH");
 
@@ -966,7 +954,7 @@ internal static partial class TCP_DRALELIN
             string Decod_ = "DRALELIN - " + dados_sock.via_comunicacao + " " + dados_sock.ip_comunicacao;
             if (dados_sock.via_comunicacao == "GPRS") { Decod_ += " " + dados_sock.Sim_card_comunicao; }
 
-            new Task(() => Grava_evento(dados_sock, dralelin_evento, Decod_)).Start();
+            new Task(() => Funcoes_Eventos_.add_evento(IDTerminal, EndPointCliente, dralelin_evento.conta, dralelin_evento.evento, dralelin_evento.particao, dralelin_evento.us_zn, "0", Decod_, dralelin_evento.Contador_)).Start();
 
             // Byte 15 holds the status bits, shown in binary on the console and in the log. For a
             // shorter packet the field stays empty.
@@ -1047,13 +1035,13 @@ internal static partial class TCP_DRALELIN
             // or checksum, unlike the bus protocol.
             byte[] ACK_DRALELIN;
             byte solicitacao_ = 0x40;
-            byte data_hore = dralelin_ultra.byte_keep_live(Funcoes_DRALELIN_.keep_dralelin_(IDTerminal));
+            byte data_hore = dralelin_ultra.byte_keep_live(Funcoes_JFL_.keep_jfl_(IDTerminal));
             ACK_DRALELIN = new byte[2] { solicitacao_, data_hore };
 
             TCP_Server.EnviarDatos(IDTerminal, ACK_DRALELIN);
-            Console.WriteLine(Console.Title + "> " + EndPointCliente + " -[ " + Funcoes_DRALELIN_.keep_dralelin_(IDTerminal) + " ]-[ " + Bytes_To_String(ACK_DRALELIN) + " ]-[ACK]-");
+            Console.WriteLine(Console.Title + "> " + EndPointCliente + " -[ " + Funcoes_JFL_.keep_jfl_(IDTerminal) + " ]-[ " + Bytes_To_String(ACK_DRALELIN) + " ]-[ACK]-");
 
-            new Task(() => Atualiza_comunicacao(IDTerminal)).Start();
+            new Task(() => Funcoes_.ultimo_keep_live(IDTerminal, _IPEndPoint)).Start();
 
         }
         else if (dados_hex == "49")
@@ -1084,15 +1072,15 @@ internal static partial class TCP_DRALELIN
             var dralelin_ultra = new DRALELIN_Ultra();
 
             byte solicitacao_ = 0x40;
-            byte data_hore = dralelin_ultra.byte_keep_live(Funcoes_DRALELIN_.keep_dralelin_(IDTerminal));
+            byte data_hore = dralelin_ultra.byte_keep_live(Funcoes_JFL_.keep_jfl_(IDTerminal));
 
             byte[] ACK_DRALELIN = { solicitacao_, data_hore };
 
             TCP_Server.EnviarDatos(IDTerminal, ACK_DRALELIN);
 
-            new Task(() => Atualiza_comunicacao(IDTerminal)).Start();
+            new Task(() => Funcoes_.ultimo_keep_live(IDTerminal, _IPEndPoint)).Start();
 
-            Console.WriteLine(Console.Title + "> " + EndPointCliente + " -[ " + Funcoes_DRALELIN_.keep_dralelin_(IDTerminal) + " ]-[ " + Bytes_To_String(ACK_DRALELIN) + " ] - KEEP LIVE - OK ");
+            Console.WriteLine(Console.Title + "> " + EndPointCliente + " -[ " + Funcoes_JFL_.keep_jfl_(IDTerminal) + " ]-[ " + Bytes_To_String(ACK_DRALELIN) + " ] - KEEP LIVE - OK ");
 
         }
         else if (dados_hex == "2A")
@@ -1100,9 +1088,9 @@ internal static partial class TCP_DRALELIN
             var dralelin_m300 = new DRALELIN_M300();
             string IMEI = dralelin_m300.IMEI_M300(dados);
 
-            // The IMEI is passed in both the first and third positions. A true result replies
-            // 0x2B, and false records the refusal and replies 0x2D.
-            if (Task.Factory.StartNew(() => Validacao_M300(IMEI, ip, IMEI)).Result == true)
+            // A registered IMEI is answered 0x2B; an unknown one is recorded as pending and
+            // answered 0x2D.
+            if (Task.Factory.StartNew(() => Funcoes_.testa_emai_mac(IMEI)).Result == true)
             {
                 TCP_Server.EnviarDatos(IDTerminal, new byte[] { 0x2B });
                 Console.WriteLine(Console.Title + "> " + EndPointCliente + " -[ M300 ]- EMEI: " + IMEI + " - OK ");
@@ -1111,7 +1099,7 @@ internal static partial class TCP_DRALELIN
             {
                 Console.WriteLine(Console.Title + "> " + EndPointCliente + " -[ M300 ]- EMEI: " + IMEI + " - Bloqueado/Negado ");
 
-                new Task(() => Registra_conexao_negada(IDTerminal, IMEI)).Start();
+                new Task(() => Funcoes_.add_modulo_novo_pendente(ip, IMEI, "-", "-", "AAAA", "2", "F0", "--")).Start();
 
                 TCP_Server.EnviarDatos(IDTerminal, new byte[] { 0x2D });
             }
@@ -1124,7 +1112,7 @@ internal static partial class TCP_DRALELIN
             var dralelin_m300 = new DRALELIN_M300();
             var m_300_status = dralelin_m300.Status_M300(dados);
 
-            new Task(() => Atualiza_comunicacao(IDTerminal)).Start();
+            new Task(() => Funcoes_.ultimo_keep_live(IDTerminal, _IPEndPoint)).Start();
 
             Funcoes.Parametros_painel parametros = new();
             parametros.Painel_Versao = m_300_status.VERSAO;
@@ -1137,7 +1125,7 @@ internal static partial class TCP_DRALELIN
 
             Console.WriteLine(Console.Title + "> " + EndPointCliente + " -[ STATUS DO M300 ATUALIZADO]-");
 
-            new Task(() => Atualiza_comunicacao(IDTerminal)).Start();
+            new Task(() => Funcoes_.ultimo_keep_live(IDTerminal, _IPEndPoint)).Start();
 
         }
         else if (dados_hex == "61")
@@ -1152,15 +1140,15 @@ internal static partial class TCP_DRALELIN
             var dralelin_m300 = new DRALELIN_M300();
             string conta = dralelin_m300.Conta_M300(dados);
 
-            new Task(() => Atualiza_comunicacao(IDTerminal)).Start();
-            // The terminal is answered with 0x40 only when the account is valid for this IP and
-            // SIM. Otherwise nothing is sent back.
-            bool trata_conta = Task.Factory.StartNew(() => Funcoes_.Valida_via_ip_sim(IDTerminal, conta)).Result;
+            new Task(() => Funcoes_.ultimo_keep_live(IDTerminal, _IPEndPoint)).Start();
+            // The terminal is answered with 0x40 only when the connection is stored on the
+            // account. Otherwise nothing is sent back.
+            bool trata_conta = Task.Factory.StartNew(() => Funcoes_JFL_.atualiza_conexao_jfl(conta, IDTerminal, ip, porta, true, "", "", "", 0, 0, 0)).Result;
             if (trata_conta == true)
             {
                 Console.WriteLine(Console.Title + "> " + EndPointCliente + " - " + conta + " - Conectada!  --");
                 TCP_Server.EnviarDatos(IDTerminal, new byte[] { 0x40 });
-                new Task(() => Atualiza_comunicacao(IDTerminal)).Start();
+                new Task(() => Funcoes_.ultimo_keep_live(IDTerminal, _IPEndPoint)).Start();
             }
             else
             {
@@ -1173,7 +1161,7 @@ internal static partial class TCP_DRALELIN
             // modelo is the first byte again, so it always equals the key of this branch: "F0",
             // "CD", "AB" or "3F".
             string modelo = Microsoft.VisualBasic.Conversion.Hex(dados[0]);
-            bool Ajusta_modulo = Task.Factory.StartNew(() => Funcoes_.Ajusta_modulo_dralelin(modelo)).Result;
+            bool Ajusta_modulo = Task.Factory.StartNew(() => Funcoes_JFL_.ajusta_modelo_jfl(IDTerminal, ip, porta, modelo, "0", "0")).Result;
             if (Ajusta_modulo == true)
             {
                 Console.WriteLine(Console.Title + "> " + EndPointCliente + " ---[ " + modelo + " ] - Modelo Ajustado ! ---");
@@ -1188,7 +1176,7 @@ internal static partial class TCP_DRALELIN
         else if (dados_hex == "CD")
         {
             string modelo = Microsoft.VisualBasic.Conversion.Hex(dados[0]);
-            bool Ajusta_modulo = Task.Factory.StartNew(() => Funcoes_.Ajusta_modulo_dralelin(modelo)).Result;
+            bool Ajusta_modulo = Task.Factory.StartNew(() => Funcoes_JFL_.ajusta_modelo_jfl(IDTerminal, ip, porta, modelo, "0", "0")).Result;
             if (Ajusta_modulo == true)
             {
                 Console.WriteLine(Console.Title + "> " + EndPointCliente + " ---[ " + modelo + " ] - Modelo Ajustado ! ---");
@@ -1202,7 +1190,7 @@ internal static partial class TCP_DRALELIN
         else if (dados_hex == "AB")
         {
             string modelo = Microsoft.VisualBasic.Conversion.Hex(dados[0]);
-            bool Ajusta_modulo = Task.Factory.StartNew(() => Funcoes_.Ajusta_modulo_dralelin(modelo)).Result;
+            bool Ajusta_modulo = Task.Factory.StartNew(() => Funcoes_JFL_.ajusta_modelo_jfl(IDTerminal, ip, porta, modelo, "0", "0")).Result;
             if (Ajusta_modulo == true)
             {
                 Console.WriteLine(Console.Title + "> " + EndPointCliente + " ---[ " + modelo + " ] - Modelo Ajustado ! ---");
@@ -1216,7 +1204,7 @@ internal static partial class TCP_DRALELIN
         else if (dados_hex == "3F")
         {
             string modelo = Microsoft.VisualBasic.Conversion.Hex(dados[0]);
-            bool Ajusta_modulo = Task.Factory.StartNew(() => Funcoes_.Ajusta_modulo_dralelin(modelo)).Result;
+            bool Ajusta_modulo = Task.Factory.StartNew(() => Funcoes_JFL_.ajusta_modelo_jfl(IDTerminal, ip, porta, modelo, "0", "0")).Result;
             if (Ajusta_modulo == true)
             {
                 Console.WriteLine(Console.Title + "> " + EndPointCliente + " ---[ " + modelo + " ] - Modelo Ajustado ! ---");
@@ -1227,7 +1215,7 @@ internal static partial class TCP_DRALELIN
             }
             // Unlike F0, CD and AB, this type gets no reply and only refreshes the communication
             // time.
-            new Task(() => Atualiza_comunicacao(IDTerminal)).Start();
+            new Task(() => Funcoes_.ultimo_keep_live(IDTerminal, _IPEndPoint)).Start();
         }
         else if (dados_hex == "93")
         {
@@ -1252,7 +1240,7 @@ internal static partial class TCP_DRALELIN
             new Task(() => Funcoes_Eventos_.MonitorarPainel(d_socket.id_cliente, parametros)).Start();
             Console.WriteLine(Console.Title + "> " + EndPointCliente + " -[ STATUS DO MODULO ATUALIZADO]-");
 
-            new Task(() => Atualiza_comunicacao(IDTerminal)).Start();
+            new Task(() => Funcoes_.ultimo_keep_live(IDTerminal, _IPEndPoint)).Start();
 
         }
         else if (dados_hex == "36")
@@ -1481,7 +1469,7 @@ internal static partial class TCP_DRALELIN
             Console.WriteLine(Console.Title + "> " + EndPointCliente + "-[V.: " + d_socket.versao_ + " ]---RESPOSTA RECEBIDA! ---");
 
             new Task(() => recebe_resposta_comando(d_socket.conta_)).Start();
-            new Task(() => Atualiza_comunicacao(IDTerminal)).Start();
+            new Task(() => Funcoes_.ultimo_keep_live(IDTerminal, _IPEndPoint)).Start();
 
         }
         else if (dados_hex == "37")
@@ -1506,13 +1494,13 @@ internal static partial class TCP_DRALELIN
                 // the separator.
                 new Task(() => resposta_comando("CONTA;" + d_socket.conta_ + ";" + dralelin_resposta.Comando + ";" + dralelin_resposta.Resposta)).Start();
 
-                new Task(() => Atualiza_comunicacao(IDTerminal)).Start();
+                new Task(() => Funcoes_.ultimo_keep_live(IDTerminal, _IPEndPoint)).Start();
 
             }
             Console.WriteLine(Console.Title + "> " + EndPointCliente + "-[V.: " + d_socket.versao_ + " ]---RESPOSTA RECEBIDA! ---");
 
             new Task(() => recebe_resposta_comando(d_socket.conta_)).Start();
-            new Task(() => Atualiza_comunicacao(IDTerminal)).Start();
+            new Task(() => Funcoes_.ultimo_keep_live(IDTerminal, _IPEndPoint)).Start();
         }
         else if (dados_hex == "CA")
         {
@@ -1521,7 +1509,7 @@ internal static partial class TCP_DRALELIN
             var d_socket = Task.Factory.StartNew(() => Funcoes_.Dados_Socket_cliente(IDTerminal)).Result;
 
             new Task(() => recebe_resposta_comando(d_socket.conta_)).Start();
-            new Task(() => Atualiza_comunicacao(IDTerminal)).Start();
+            new Task(() => Funcoes_.ultimo_keep_live(IDTerminal, _IPEndPoint)).Start();
         }
         else if (dados_hex == "43")
         {

@@ -1,10 +1,9 @@
-using Funcoes_JFL_;
 using Log4Net;
 using System;
 using System.Threading.Tasks;
 using static Funcoes.Funcoes_comum;
 
-static partial class TCP_JFL
+static partial class TCP_DRALELIN
 {
     /// <summary>
     /// Error code is accepted but never written to console or log.
@@ -15,7 +14,7 @@ static partial class TCP_JFL
         Console.WriteLine(Console.Title + ">  Erro Funçoes - " + _funcao + " - " + _log);
 
 
-        LogHelper.WriteLog(typeof(TCP_JFL), _funcao + " - " + _log);
+        LogHelper.WriteLog(typeof(TCP_DRALELIN), _funcao + " - " + _log);
 
         return;
 
@@ -38,7 +37,7 @@ static partial class TCP_JFL
 
     static public void text_log_(string log)
     {
-        LogHelper.WriteLog(typeof(TCP_JFL), log);
+        LogHelper.WriteLog(typeof(TCP_DRALELIN), log);
 
     }
 }

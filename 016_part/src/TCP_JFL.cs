@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using Funcoes;
 using MySql.Data.MySqlClient;
 
-internal static partial class TCP_JFL
+internal static partial class TCP_DRALELIN
 {
     private static void ProcessaPacote_old(Guid IDTerminal, EndPoint EndPointCliente, byte[] dados)
     {
@@ -20,11 +20,11 @@ internal static partial class TCP_JFL
         Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[ " + hex_pacot_0 + " ]- RECIVE");
         if (hex_pacot_0 == "7B" /*M300*/)
         {
-            JFL_100_Bus jfl100 = new JFL_100_Bus();
-            JFL_100_Bus.cabecalho JFL_100_header = jfl100.trata_cabecalho(t);
+            DRALELIN_100_Bus jfl100 = new DRALELIN_100_Bus();
+            DRALELIN_100_Bus.cabecalho JFL_100_header = jfl100.trata_cabecalho(t);
             if (JFL_100_header.comando_ == "21")
             {
-                JFL_100_Bus.central JFL_100_ = jfl100.trata_central(t);
+                DRALELIN_100_Bus.central JFL_100_ = jfl100.trata_central(t);
                 Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[NS: " + JFL_100_.NS_ + " ]- PEDIDO CONEXAO ACTIVE v5/v6!");
                 if (Funcoes_.testa_emai_mac(JFL_100_.NS_) == true)
                 {
@@ -134,7 +134,7 @@ internal static partial class TCP_JFL
             }
             else if (JFL_100_header.comando_ == "24")
             {
-                JFL_100_Bus.evento JFL_100_evento = jfl100.trata_evento(t);
+                DRALELIN_100_Bus.evento JFL_100_evento = jfl100.trata_evento(t);
                 Funcoes_comum._Dados_Socket_ D_socket = Funcoes_.Dados_Socket_cliente(IDTerminal);
                 string Decod_ = "JFL - " + D_socket.via_comunicacao + " " + D_socket.ip_comunicacao;
                 if (D_socket.via_comunicacao == "GPRS")
@@ -188,7 +188,7 @@ internal static partial class TCP_JFL
                 Funcoes_comum._Dados_Socket_ D_socket = Funcoes_.Dados_Socket_cliente(IDTerminal);
                 if (D_socket.modelo_ == "A4" | D_socket.modelo_ == "A0" | D_socket.modelo_ == "A1" | D_socket.modelo_ == "A2" | D_socket.modelo_ == "A3" | D_socket.modelo_ == "A4" | D_socket.modelo_ == "A5" | D_socket.modelo_ == "A6")
                 {
-                    JFL_100_Bus.status JFL_100_status = jfl100.trata_status(t);
+                    DRALELIN_100_Bus.status JFL_100_status = jfl100.trata_status(t);
                     Parametros_painel p_evento = new Parametros_painel();
                     Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[ STATUS DO PAINEL RECEBIDO ]-");
                     p_evento.Nivel_sinal_GSM = Convert.ToDecimal(JFL_100_status.SINAL_GPRS_);
@@ -228,7 +228,7 @@ internal static partial class TCP_JFL
                 Funcoes_comum._Dados_Socket_ D_socket = Funcoes_.Dados_Socket_cliente(IDTerminal);
                 if (D_socket.modelo_ == "A4" | D_socket.modelo_ == "A0" | D_socket.modelo_ == "A1" | D_socket.modelo_ == "A2" | D_socket.modelo_ == "A3" | D_socket.modelo_ == "A4" | D_socket.modelo_ == "A5")
                 {
-                    JFL_100_Bus.resposta_ JFL_100_Resposta = jfl100.trata_resposta_comando(t);
+                    DRALELIN_100_Bus.resposta_ JFL_100_Resposta = jfl100.trata_resposta_comando(t);
                     Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[ STATUS DO PAINEL RECEBIDO ]-");
                     Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[ DATA HORA PAINEL: " + JFL_100_Resposta.HORA + " ]-");
                     Parametros_painel jfl100resp_painel = new Parametros_painel();
@@ -388,7 +388,7 @@ internal static partial class TCP_JFL
                 }
                 else
                 {
-                    JFL_100_Bus.resposta_ JFL_100_Resposta = jfl100.trata_resposta_comando(t);
+                    DRALELIN_100_Bus.resposta_ JFL_100_Resposta = jfl100.trata_resposta_comando(t);
                     Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[ STATUS DO PAINEL RECEBIDO ]-");
                     Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[ DATA HORA PAINEL: " + JFL_100_Resposta.HORA + " ]-");
                     Parametros_painel jfl100resp_painel = new Parametros_painel();
@@ -527,7 +527,7 @@ internal static partial class TCP_JFL
                 }
                 else
                 {
-                    JFL_100_Bus.resposta_ JFL_100_Resposta = jfl100.trata_resposta_comando(t);
+                    DRALELIN_100_Bus.resposta_ JFL_100_Resposta = jfl100.trata_resposta_comando(t);
                     Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[ STATUS DO PAINEL RECEBIDO ]-");
                     Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[ DATA HORA PAINEL: " + JFL_100_Resposta.HORA + " ]-");
                     Parametros_painel jfl100resp_painel = new Parametros_painel();
@@ -644,7 +644,7 @@ internal static partial class TCP_JFL
             else if (JFL_100_header.comando_ == "37")
             {
                 Funcoes_comum._Dados_Socket_ D_socket = Funcoes_.Dados_Socket_cliente(IDTerminal);
-                JFL_100_Bus.resposta_comando_senha jfl100Resposta = jfl100.trata_resposta_comando_senha(t);
+                DRALELIN_100_Bus.resposta_comando_senha jfl100Resposta = jfl100.trata_resposta_comando_senha(t);
                 Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[ REPOSTA DO PAINEL RECEBIDA ]-");
                 Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[ " + jfl100Resposta.Funcao + " ] - [ " + jfl100Resposta.Reposta + " ]-");
                 new Task(() => resposta_comando("CONTA;" + D_socket.conta_ + ";" + jfl100Resposta.Funcao + ";" + jfl100Resposta.Reposta)).Start();
@@ -662,8 +662,8 @@ internal static partial class TCP_JFL
         {
             try
             {
-                JFL_Ultra jfl_ultra = new JFL_Ultra();
-                JFL_Ultra.conexao_1_6_1_4 jfl_via_eth = jfl_ultra.conexao_(t);
+                DRALELIN_Ultra jfl_ultra = new DRALELIN_Ultra();
+                DRALELIN_Ultra.conexao_1_6_1_4 jfl_via_eth = jfl_ultra.conexao_(t);
                 string MAC_ID = "F";
                 if (jfl_via_eth.Status.Eth_gprs == 0)
                 {
@@ -745,8 +745,8 @@ internal static partial class TCP_JFL
         }
         else if (hex_pacot_0 == "24")// COMANDO:  24 { Evento LiveAlarm , Evento Arme/Desarme ,Evento de emergência }
         {
-            JFL_Ultra jfl_ultra = new JFL_Ultra();
-            JFL_Ultra.Evento jfl_via_eth_evento = jfl_ultra.evento_(t);
+            DRALELIN_Ultra jfl_ultra = new DRALELIN_Ultra();
+            DRALELIN_Ultra.Evento jfl_via_eth_evento = jfl_ultra.evento_(t);
             Funcoes_comum._Dados_Socket_ D_socket = Funcoes_.Dados_Socket_cliente(IDTerminal);
             String Decod_ = "JFL - " + D_socket.via_comunicacao + " " + D_socket.ip_comunicacao;
             if (D_socket.via_comunicacao == "GPRS")
@@ -815,7 +815,7 @@ internal static partial class TCP_JFL
         }
         else if (hex_pacot_0 == "40") //Keep-Life
         {
-            JFL_Ultra jfl_ultra = new JFL_Ultra();
+            DRALELIN_Ultra jfl_ultra = new DRALELIN_Ultra();
             byte JFL_100_header_posicao_0 = 0x40;
             byte JFL_100_header_posicao_1 = jfl_ultra.byte_keep_live(Funcoes_JFL_.keep_jfl_(IDTerminal));
             byte[] JFL_100_header_posicao_0_byte = new byte[] { JFL_100_header_posicao_0, JFL_100_header_posicao_1 };
@@ -826,7 +826,7 @@ internal static partial class TCP_JFL
         //Estatus Módulo
         else if (hex_pacot_0 == "2A")
         {
-            JFL_M300 m300 = new JFL_M300();
+            DRALELIN_M300 m300 = new DRALELIN_M300();
             String IMEI = m300.IMEI_M300(t);
             if (Funcoes_.testa_emai_mac(IMEI) == true)
             {
@@ -843,8 +843,8 @@ internal static partial class TCP_JFL
         else if (hex_pacot_0 == "41")// M300 Status 
         {
             Funcoes_comum._Dados_Socket_ D_socket = Funcoes_.Dados_Socket_cliente(IDTerminal);
-            JFL_M300 m300 = new JFL_M300();
-            JFL_M300.M300_status_ JFL_M300_Status = m300.Status_M300(t);
+            DRALELIN_M300 m300 = new DRALELIN_M300();
+            DRALELIN_M300.M300_status_ JFL_M300_Status = m300.Status_M300(t);
             new Task(() => Funcoes_JFL_.ajusta_versao_jfl(IDTerminal, JFL_M300_Status.VERSAO)).Start();
             Parametros_painel p_modulo = new Parametros_painel();
             p_modulo.Painel_Versao = JFL_M300_Status.VERSAO;
@@ -863,7 +863,7 @@ internal static partial class TCP_JFL
         else if (hex_pacot_0 == "23") // Modo v5/v6
         {
             Funcoes_comum._Dados_Socket_ D_socket = Funcoes_.Dados_Socket_cliente(IDTerminal);
-            JFL_M300 m300 = new JFL_M300();
+            DRALELIN_M300 m300 = new DRALELIN_M300();
             String conta = m300.Conta_M300(t);
             if (Funcoes_.testa_conexao(Convert.ToString(D_socket.EMEI_MAC)) == false)
             {
@@ -935,7 +935,7 @@ internal static partial class TCP_JFL
         else if (hex_pacot_0 == "93") // ESTATUS v5 v6
         {
             Funcoes_comum._Dados_Socket_ D_socket = Funcoes_.Dados_Socket_cliente(IDTerminal);
-            JFL_M300.Status_M300_ETH_ jfl_resposta = new JFL_M300().Status_M300_ETH(t);
+            DRALELIN_M300.Status_M300_ETH_ jfl_resposta = new DRALELIN_M300().Status_M300_ETH(t);
             Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " ---[ RESPOSTA RECEBIDA! ]---");
             int JFL_via = 0;
             int JFL_sim = 0;
@@ -963,7 +963,7 @@ internal static partial class TCP_JFL
             {
                 if (D_socket.modelo_ == "08")
                 {
-                    JFL_M300.Resp_M300_ETH JFL_M300_Resp = new JFL_M300().Trata_Resp_M300(t);
+                    DRALELIN_M300.Resp_M300_ETH JFL_M300_Resp = new DRALELIN_M300().Trata_Resp_M300(t);
                     Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " ---[ " + JFL_M300_Resp.DATA_TIME + " ]---");
                     if (JFL_M300_Resp.ST == 3) //M300 + AGUARDA RESPOSTA  PGM1 ON
                     {
@@ -976,7 +976,7 @@ internal static partial class TCP_JFL
                 }
                 else //Pegads estatus por EHERNET
                 {
-                    JFL_Ultra.Resp_Active_v2 jfl_resposta = new JFL_Ultra().Trata_Resp_Active_v2(t);
+                    DRALELIN_Ultra.Resp_Active_v2 jfl_resposta = new DRALELIN_Ultra().Trata_Resp_Active_v2(t);
                     Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[ STATUS DO PAINEL RECEBIDO ]-");
                     Parametros_painel p_evento = new Parametros_painel();
                     p_evento.Bateria = jfl_resposta.PB.BAT;
@@ -1032,7 +1032,7 @@ internal static partial class TCP_JFL
             }
             else if (Convert.ToInt32(D_socket.versao_) >= 30)
             {
-                JFL_Ultra.Resp_Active_v3_v4 jfl_resposta = new JFL_Ultra().Trata_Resp_Active_v3_v4(t);
+                DRALELIN_Ultra.Resp_Active_v3_v4 jfl_resposta = new DRALELIN_Ultra().Trata_Resp_Active_v3_v4(t);
                 Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[ STATUS DO PAINEL RECEBIDO ]-");
                 Parametros_painel p_evento = new Parametros_painel();
                 p_evento.cabo_rede = jfl_resposta.problema1.cabo_ethernet;
@@ -1197,8 +1197,8 @@ internal static partial class TCP_JFL
             }
             else if (Convert.ToInt32(D_socket.versao_) >= 30)
             {
-                JFL_Ultra jfl = new JFL_Ultra();
-                JFL_Ultra.Resp_Active_v3_v4_senha jfl_resposta = jfl.Trata_Resp_Active_v3_v4_senha(t);
+                DRALELIN_Ultra jfl = new DRALELIN_Ultra();
+                DRALELIN_Ultra.Resp_Active_v3_v4_senha jfl_resposta = jfl.Trata_Resp_Active_v3_v4_senha(t);
                 Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[ REPOSTA DO PAINEL RECEBIDA ]-");
                 Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[ " + jfl_resposta.Comando + " ] - [ " + jfl_resposta.Resposta + " ]-");
                 new Task(() => resposta_comando("CONTA;" + D_socket.conta_ + ";" + jfl_resposta.Comando + ";" + jfl_resposta.Resposta)).Start();
