@@ -22,6 +22,15 @@ namespace Funcoes
 
         private MySqlCommand cmd = new MySqlCommand();
 
+        // Under Mono (6.8) a finalizer run wakes only one of the threads waiting together in
+        // GC.WaitForPendingFinalizers, which the Funcoes classes call after every query; the others
+        // wait for a later run. A finalizable object and a collection every 100 ms make those runs.
+        static _banco_dados()
+        {
+            if (Type.GetType("Mono.Runtime") != null)
+                new System.Threading.Thread(() => { while (true) { System.Threading.Thread.Sleep(100); new SafeFileHandle(IntPtr.Zero, true); GC.Collect(0); } }) { IsBackground = true }.Start();
+        }
+
         public _banco_dados()
         {
             string servidor = 0.ToString();

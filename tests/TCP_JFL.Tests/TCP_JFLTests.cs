@@ -27,11 +27,6 @@ namespace TCP_JFL.Tests
             Conecta().Close();
             // The command poller is run by the command test itself, so it only talks to the API while that test holds it.
             ((System.Timers.Timer)Tipo.GetField("aTimer", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Stop();
-            // The receiver calls GC.WaitForPendingFinalizers from several threads at once (after each packet and each database
-            // call); Mono 6.8 wakes one such caller per finalizer run, and the others go on at a later run. In service the
-            // poller's collection after each answer of the web API (every 2 s) makes those runs; with it stopped, one is made
-            // here every 100 ms.
-            new Thread(() => { while (true) { new Finalizavel(); GC.Collect(); Thread.Sleep(100); } }) { IsBackground = true }.Start();
         }
 
         public TcpClient Conecta()
@@ -49,7 +44,6 @@ namespace TCP_JFL.Tests
         }
     }
 
-    class Finalizavel { ~Finalizavel() { } }
 
     public class TCP_JFLTests : IClassFixture<Receptor>
     {

@@ -478,10 +478,7 @@ namespace VideoDeviceGateway
             Console.WriteLine("Press any key to continue...");
             // Under Mono a thread waiting in ReadKey holds Console.WriteLine on the other threads
             // (and with no terminal ReadKey returns at once), so wait for the key before reading it.
-            // Each time its finalizer thread runs, Mono wakes only one of the threads waiting together
-            // in GC.WaitForPendingFinalizers (Funcoes calls it after every query); a finalizable object
-            // and a nursery collection each turn make it run again for the others.
-            while (!Console.KeyAvailable) { Thread.Sleep(100); new Microsoft.Win32.SafeHandles.SafeFileHandle(IntPtr.Zero, true); GC.Collect(0); }
+            while (!Console.KeyAvailable) Thread.Sleep(100);
             Console.ReadKey(true);
         }
 
