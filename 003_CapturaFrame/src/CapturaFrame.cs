@@ -6,6 +6,9 @@ namespace CapturaFrame
 {
     public class CapturaFrame
     {
+        // libgdiplus (Mono) DrawString is not safe from two threads at once: one capture draws at a time.
+        private static readonly object desenho = new object();
+
         /// <summary>
         /// Any failure is logged and returns false; nothing is rethrown.
         /// </summary>
@@ -20,16 +23,19 @@ namespace CapturaFrame
                 var response = httpWebRequest.GetResponse();
                 var pic_stream = response.GetResponseStream();
                 Image img = Image.FromStream(pic_stream);
-                Graphics graphics = Graphics.FromImage(img);
-                SolidBrush drawBrush = new SolidBrush(Color.Yellow);
-                SolidBrush notBrush = new SolidBrush(Color.Black);
-                Font drawFont = new Font(FontFamily.GenericSansSerif, 14, FontStyle.Bold);
-                // Y holds the image height; a 480-pixel-high image puts the caption top at 430.
-                PointF point = ((SizeF)img.Size).ToPointF();
-                // Shadow is drawn first, one pixel right of and below the caption, so the yellow
-                // text at line 30 paints over it.
-                graphics.DrawString(legenda, drawFont, notBrush, new PointF(11, point.Y - 49));
-                graphics.DrawString(legenda, drawFont, drawBrush, new PointF(10, point.Y - 50));
+                lock (desenho)
+                {
+                    Graphics graphics = Graphics.FromImage(img);
+                    SolidBrush drawBrush = new SolidBrush(Color.Yellow);
+                    SolidBrush notBrush = new SolidBrush(Color.Black);
+                    Font drawFont = new Font(FontFamily.GenericSansSerif, 14, FontStyle.Bold);
+                    // Y holds the image height; a 480-pixel-high image puts the caption top at 430.
+                    PointF point = ((SizeF)img.Size).ToPointF();
+                    // Shadow is drawn first, one pixel right of and below the caption, so the yellow
+                    // text at line 30 paints over it.
+                    graphics.DrawString(legenda, drawFont, notBrush, new PointF(11, point.Y - 49));
+                    graphics.DrawString(legenda, drawFont, drawBrush, new PointF(10, point.Y - 50));
+                }
                 img.Save(file);
                 pic_stream.Close();
                 return true;

@@ -52,9 +52,11 @@ namespace Funcoes
                     stream.Close();
                 }
 
-                WebResponse response = request.GetResponse();
-                StreamReader reader = new StreamReader(response.GetResponseStream());
-                return reader.ReadToEnd();
+                using (WebResponse response = request.GetResponse())
+                using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+                {
+                    return reader.ReadToEnd();
+                }
             }
             catch (System.Net.WebException Erro)
             {
@@ -82,12 +84,14 @@ namespace Funcoes
                     stream.Close();
                 }
 
-                WebResponse response = request.GetResponse();
-                StreamReader reader = new StreamReader(response.GetResponseStream());
-                json = "";
+                using (WebResponse response = request.GetResponse())
+                using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+                {
+                    json = "";
 
-                json = reader.ReadToEnd();
-                return json;
+                    json = reader.ReadToEnd();
+                    return json;
+                }
             }
             catch (System.Net.WebException Erro)
             {

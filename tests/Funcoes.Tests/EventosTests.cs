@@ -69,13 +69,20 @@ namespace Funcoes.Tests
                 Banco.ContactId("E1602", 9, 0, 1);
                 Banco.Exec("REPLACE INTO modelos_mensagens(id, texto) VALUES (3, '[nome_cliente]: sistema não ativado ([setor], [particao])')");
                 Banco.Exec("INSERT INTO particoes(id_cliente, numero_particao, descricao) VALUES (1003, 1, 'Loja')");
-                Banco.Exec("INSERT INTO usuarios(id_cliente, id_usuario, recebe_notificacao, email) VALUES (1003, 1, 1, 'dono1003@exemplo.test')");
+                // Three recipients: each post must free its connection, or the third waits for one (the third has no e-mail: 406).
+                Banco.Exec("INSERT INTO usuarios(id_cliente, id_usuario, recebe_notificacao, email) VALUES (1003, 1, 1, 'dono1003@exemplo.test'), (1003, 2, 1, 'gerente1003@exemplo.test'), (1003, 3, 1, '')");
 
-                new Funcoes_Eventos().add_evento(Guid.Empty, null, "1003", "E1602", "01", "Agenda", "Teste", "L1", "0");
+                var eventos = new Funcoes_Eventos();
+                var respostas = new System.Collections.Generic.List<string>();
+                eventos.Log_ += (funcao, log) => { if (funcao == "Notificador:") respostas.Add(log); };
+                eventos.add_evento(Guid.Empty, null, "1003", "E1602", "01", "Agenda", "Teste", "L1", "0");
 
                 object oc = Banco.Valor("SELECT id FROM ocorrencias WHERE conta='1003' AND tipo=4 AND concluida=0");
                 Assert.NotNull(oc);
-                var n = Assert.Single(api.Recebidas);
+                Assert.Equal(new[] { "Enviada com sucesso!", "Enviada com sucesso!", "notificação invalida, usuario, titulo ou mensagem em branco!" }, respostas);
+                Assert.Equal(2, api.Recebidas.Count);
+                Assert.NotNull(Banco.Valor("SELECT id FROM eventos_chegada WHERE conta='1003' AND evento='E1602' AND id_ocorrencia=@p0", oc));
+                var n = api.Recebidas[0];
                 Assert.Equal("Cliente 1003: sistema não ativado (Controle das Agenda, 1 Loja)", (string)n["msg"]);
                 Assert.Equal("dono1003@exemplo.test", (string)n["email"]);
                 Assert.Equal("atraso", (string)n["tipo"]);

@@ -100,9 +100,9 @@ namespace VideoDeviceGateway.Tests
             gateway.Dispositivo.EnviaAlerta("{\"EventNotificationAlert\":{\"eventType\":\"fielddetection\",\"devIndex\":\"VDG-6102\",\"channelID\":\"4\",\"DetectionRegionList\":[{\"DetectionRegionEntry\":{\"regionID\":\"5\"}}]}}");
 
             Assert.True(Gateway.Espera(() => Eventos(6102, "E141") == 1 && Eventos(6102, "E142") == 1));
-            Assert.Equal(3, Gateway.Sql("SELECT validador FROM eventos_chegada WHERE conta='6102' AND evento='E141'"));
+            Assert.Equal("3", Gateway.Sql("SELECT validador FROM eventos_chegada WHERE conta='6102' AND evento='E141'"));
             Assert.Equal("Câmera 3 - Ñ Cadastrada - Região 2", Gateway.Sql("SELECT argumento FROM eventos_chegada WHERE conta='6102' AND evento='E141'"));
-            Assert.Equal(4, Gateway.Sql("SELECT validador FROM eventos_chegada WHERE conta='6102' AND evento='E142'"));
+            Assert.Equal("4", Gateway.Sql("SELECT validador FROM eventos_chegada WHERE conta='6102' AND evento='E142'"));
             Assert.Equal("Câmera 4 - Ñ Cadastrada - Região 5", Gateway.Sql("SELECT argumento FROM eventos_chegada WHERE conta='6102' AND evento='E142'"));
         }
 

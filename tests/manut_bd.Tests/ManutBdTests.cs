@@ -19,7 +19,7 @@ namespace manut_bd.Tests
             Assert.Equal(2, Conta("SELECT COUNT(*) FROM log_sistema WHERE id IN (2702,2703)"));
             // The 30 oldest of 130 go; an account with 5 keeps them all.
             Assert.Equal(100, Conta("SELECT COUNT(*) FROM eventos_buffer WHERE conta='2007'"));
-            Assert.Equal(31, Conta("SELECT MIN(validador) FROM eventos_buffer WHERE conta='2007'"));
+            Assert.Equal(31, Conta("SELECT MIN(validador + 0) FROM eventos_buffer WHERE conta='2007'"));
             Assert.Equal(5, Conta("SELECT COUNT(*) FROM eventos_buffer WHERE conta='2008'"));
         }
     }

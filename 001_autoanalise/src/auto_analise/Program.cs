@@ -188,7 +188,7 @@ namespace auto_analise
                             {
                                 Console.Write("Processando dados Conta:" + (string)rs["conta"]);
                                 //
-                                inicia_manutencao_analise((int)rs["id_cliente"], 20, Funcoes_Eventos_.descricao_zona((int)rs["id_cliente"], (int)rs["validador"]));
+                                inicia_manutencao_analise((int)rs["id_cliente"], 20, Funcoes_Eventos_.descricao_zona((int)rs["id_cliente"], Convert.ToInt32(rs["validador"])));
 
                                 //
                                 os_temp_id_os++;
