@@ -5,7 +5,7 @@
 // the client answers them (resp with the same id, or a ping with the same id), and sends on the events,
 // pings and command replies that a test or a try gives it. Every object the client sends is kept in order.
 // Control when run as a program: each line on stdin or on the control port 127.0.0.1:2701 is either
-//   a JSON object      -> sent to the connected client as it is
+//   JSON objects       -> sent to the connected client as they are, in one write
 //   painel <idISEP> <numSerie> [autorizacao] [modelo] [ip]  -> adds/replaces a panel in the list
 using System;
 using System.Collections.Generic;
@@ -163,24 +163,28 @@ namespace ViawebReceptor
             return new JArray(new JObject { ["nome"] = "Servidor VIAWEB", ["porta"] = new JArray(PortaMonitoramento), ["cliente"] = clientes });
         }
 
-        /// <summary>Sends one JSON object to the connected client; its opers are kept until answered.</summary>
+        /// <summary>Sends the JSON objects in the text (one or more, back to back) to the connected client in one write.</summary>
         public void Envia(string json)
         {
-            Envia(JObject.Parse(json));
+            var leitor = new JsonTextReader(new StringReader(json)) { SupportMultipleContent = true };
+            var pacotes = new List<JObject>();
+            while (leitor.Read()) pacotes.Add(JObject.Load(leitor));
+            Envia(pacotes.ToArray());
         }
 
-        public void Envia(JObject pacote)
+        /// <summary>Sends the objects to the connected client in one write; their opers are kept until answered.</summary>
+        public void Envia(params JObject[] pacotes)
         {
-            foreach (JObject oper in (pacote["oper"] as JArray ?? new JArray()))
-                lock (pendentes) pendentes.Add((string)oper["id"]);
+            foreach (JObject pacote in pacotes)
+                foreach (JObject oper in (pacote["oper"] as JArray ?? new JArray()))
+                    lock (pendentes) pendentes.Add((string)oper["id"]);
 
-            string texto = pacote.ToString(Formatting.None);
+            string texto = string.Concat(pacotes.Select(p => p.ToString(Formatting.None)));
             byte[] dados = Encoding.UTF8.GetBytes(texto);
             lock (envio)
             {
                 cliente.GetStream().Write(dados, 0, dados.Length);
                 Console.WriteLine("Receptor> enviado: " + texto);
-                Thread.Sleep(100);   // one object per read on the client side
             }
         }
 

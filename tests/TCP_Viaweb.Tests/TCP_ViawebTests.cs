@@ -111,13 +111,16 @@ namespace TCP_Viaweb.Tests
         public void Eventos_gravados_por_add_evento_e_respondidos()
         {
             Db.Exec("delete from eventos_chegada where conta='3001' and evento in ('E130','R401')");
-            receptor.Envia(Evento("ev3001", 0, "VW3001", "3001", "1130", 1, 3));
+            // an event and a ping in one write: both are handled and answered
+            receptor.Envia(Evento("ev3001", 0, "VW3001", "3001", "1130", 1, 3) + "{\"oper\":[{\"id\":\"p3001\",\"acao\":\"ping\"}]}");
             Assert.NotNull(receptor.Aguarda("{\"resp\":[{\"id\":\"ev3001\"}]}"));
+            Assert.NotNull(receptor.Aguarda("{\"oper\":[{\"id\":\"p3001\",\"acao\":\"ping\"}]}"));
             receptor.Envia(Evento("ev3002", 0, "VW3001", "3001", "3401", 1, 7));
             Assert.NotNull(receptor.Aguarda("{\"resp\":[{\"id\":\"ev3002\"}]}"));
             Assert.Equal("1", Db.Aguarda("select count(*) from eventos_chegada where conta='3001' and evento='E130' and particao='1' and validador=3", 1));
             Assert.Equal("1", Db.Aguarda("select count(*) from eventos_chegada where conta='3001' and evento='R401' and validador=7", 1));
             Assert.DoesNotContain("ev3001", receptor.Pendentes);
+            Assert.DoesNotContain("p3001", receptor.Pendentes);
         }
 
         [Fact]
@@ -140,14 +143,6 @@ namespace TCP_Viaweb.Tests
             Db.Exec("delete from modulos_pendentes where NUMERO_SERIE='VW3998'");
             receptor.Envia(Evento("novo3998", 3, "VW3998", "3998"));
             Assert.Equal("1", Db.Aguarda("select count(*) from modulos_pendentes where NUMERO_SERIE='VW3998' and Conta='3998'", 1));
-        }
-
-        [Fact]
-        public void Ping_respondido()
-        {
-            receptor.Envia("{\"oper\":[{\"id\":\"p3001\",\"acao\":\"ping\"}]}");
-            Assert.NotNull(receptor.Aguarda("{\"oper\":[{\"id\":\"p3001\",\"acao\":\"ping\"}]}"));
-            Assert.DoesNotContain("p3001", receptor.Pendentes);
         }
 
         [Fact]

@@ -338,36 +338,37 @@ namespace TCP_Viaweb
                 Console.ResetColor();
             }
 
-            pacote_root json_ = JsonConvert.DeserializeObject<pacote_root>(PacoteDados);
-
-            if (json_.oper != null)
+            foreach (pacote_root json_ in JsonConvert.DeserializeObject<List<pacote_root>>("[" + PacoteDados + "]"))
             {
-                foreach (Oper Evento in json_.oper)
+                if (json_.oper != null)
                 {
-                    TrataEvento(Evento);
+                    foreach (Oper Evento in json_.oper)
+                    {
+                        TrataEvento(Evento);
+                    }
                 }
-            }
 
-            if (json_.resp != null)
-            {
-                foreach (Resp resp in json_.resp)
+                if (json_.resp != null)
                 {
-                    // Aguarda Salvar Via Web e manda a lista de cliente
-                    if (AguardaSalvaViaWeb)
+                    foreach (Resp resp in json_.resp)
                     {
-                        Send(_ViaWeb_.ListarClientes(ContadorID));
-                        AguardaSalvaViaWeb = false;
-                    }
+                        // Aguarda Salvar Via Web e manda a lista de cliente
+                        if (AguardaSalvaViaWeb)
+                        {
+                            Send(_ViaWeb_.ListarClientes(ContadorID));
+                            AguardaSalvaViaWeb = false;
+                        }
 
-                    if (resp.versao != 0)
-                    {
-                        Send(_ViaWeb_.SalvarViaWeb(ContadorID, PortaViaWeb));
-                        AguardaSalvaViaWeb = true;
-                    }
+                        if (resp.versao != 0)
+                        {
+                            Send(_ViaWeb_.SalvarViaWeb(ContadorID, PortaViaWeb));
+                            AguardaSalvaViaWeb = true;
+                        }
 
-                    if (resp.viaweb != null) TrataViaWeb(resp.viaweb);
-                    if (resp.erro > 0) TrataErro(resp);
-                    if (resp.resposta != null) TrataResposta(resp);
+                        if (resp.viaweb != null) TrataViaWeb(resp.viaweb);
+                        if (resp.erro > 0) TrataErro(resp);
+                        if (resp.resposta != null) TrataResposta(resp);
+                    }
                 }
             }
         }
