@@ -98,7 +98,7 @@ namespace TCP_CALLAZO.Tests
             var evento = Frame(0x46, 0x11, 0x05, 0x01, 0x0A, 0x02, 0x01, 0x08, 0x01, 0x06, 0x0A, 0x02, 0x0A, 0x01, 0x0A, 0x0A, 0x03);
             using (var painel = Painel())
                 Assert.Equal(new byte[] { 0xFE }, Troca(painel, evento, 1));
-            Assert.Equal("E602|01|3|ETH-IP1", Espera("select concat(evento,'|',particao,'|',validador,'|',linha) from eventos_chegada where conta='5102'", "E602|01|3|ETH-IP1"));
+            Assert.Equal("E602|01|003|ETH-IP1", Espera("select concat(evento,'|',particao,'|',validador,'|',linha) from eventos_chegada where conta='5102'", "E602|01|003|ETH-IP1"));
         }
 
         [Fact]

@@ -166,7 +166,7 @@ namespace TCP_JFL.Tests
                 Assert.Equal(new byte[] { 0x7B, 0x0A, ack[2], 0x24, 0x01, 1, 2, 3, 4 }, ack.Take(9));
                 Assert.Equal(0, Xor(ack));
                 Espera("SELECT CONCAT(id_cliente, evento, particao, validador, linha, contador) FROM eventos_chegada WHERE conta='4003' AND evento='E130'",
-                    "4003E130013DRALELIN - ETH IP11234");
+                    "4003E13001003DRALELIN - ETH IP11234");
             }
         }
 
