@@ -114,12 +114,7 @@ namespace config_server
 					base.AcceptButton = Button1;
 					Button1.Focus();
 				}
-				Task task = new Task(delegate
-				{
-					testa_se_existe_banco();
-				});
-				task.Start();
-				task.Wait();
+				testa_se_existe_banco();
 			}
 			catch (MySqlException ex)
 			{

@@ -265,6 +265,8 @@ public static class Cenarios
         var f5 = new Form5(); f5.Show(); Leva<Form3>(f5, "Button3");
         var f6 = new Form6(); f6.Show(); var f3b = Leva<Form3>(Leva<Form5>(f6, "Button3"), "Button3");
         Clica(f3b, "Button4");                  // sysmon_db exists: "Pular próxima etapa" shows
+        var pular = Campo<Button>(f3b, "Button5");
+        Assert.True(pular.Visible && pular.IsHandleCreated && !pular.InvokeRequired);   // its window is the form's thread's
         Leva<Form5>(f3b, "Button5");
     }
 
