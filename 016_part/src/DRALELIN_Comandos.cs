@@ -892,7 +892,7 @@ public class DRALELIN_Comandos
 
             if (sub_dados[1] == "12")
             {
-                p_ = 0;
+                p_ = 12;
             }
 
             if (sub_dados[1] == "13")
@@ -1313,7 +1313,7 @@ public class DRALELIN_Comandos
 
             if (sub_dados[1] == "12")
             {
-                p_ = 0;
+                p_ = 12;
             }
 
             if (sub_dados[1] == "13")

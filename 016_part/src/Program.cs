@@ -46,6 +46,7 @@ internal static partial class TCP_DRALELIN
 
         contador = new byte[65536];
         TCP_Server = new TCPServer.TCPServer();
+        TCP_Server.Atividade += (mensagem) => Console.WriteLine(Console.Title + "> " + mensagem);
         TCP_Server.DadosRecibidos += ProcessaPacote;
 
         aTimer = new System.Timers.Timer();

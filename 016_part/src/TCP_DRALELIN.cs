@@ -224,15 +224,15 @@ internal static partial class TCP_DRALELIN
                     parametros.falha = Convert.ToInt32(dralelin_evento.Status_problema);
                     // A partition status of 0 leaves the stored partition row untouched. Only
                     // positive values produce an UPDATE.
-                    if (Convert.ToInt32(dralelin_evento.Status_particao) > 0)
+                    if (Convert.ToInt32(dralelin_evento.Status_particao, 16) > 0)
                     {
 
                         // The statements are concatenated into one string, each ending with ';',
                         // and run together by MonitorarPainel. Every fragment must therefore close
                         // its own statement.
                         parametros.SQL_Complementar +=
-                           " Update particoes set status_=" + converte_status_particao(Convert.ToInt32(dralelin_evento.Status_particao)) +
-                           ", alarme=" + converte_status_particao_alarme(Convert.ToInt32(dralelin_evento.Status_particao)) + " ";
+                           " Update particoes set status_=" + converte_status_particao(Convert.ToInt32(dralelin_evento.Status_particao, 16)) +
+                           ", alarme=" + converte_status_particao_alarme(Convert.ToInt32(dralelin_evento.Status_particao, 16)) + " ";
                         parametros.SQL_Complementar +=
                             "where (id_cliente=" + D_socket.id_cliente + ") and (numero_particao =" + dralelin_evento.Particao + ");";
                     }
@@ -351,11 +351,11 @@ internal static partial class TCP_DRALELIN
                     for (int i_ = 1; i_ <= 16; i_++)
                     {
 
-                        if (Convert.ToInt32(Status.STATUS_PARTICAO[i_]) > 0)
+                        if (Convert.ToInt32(Status.STATUS_PARTICAO[i_], 16) > 0)
                         {
                             parametros.SQL_Complementar +=
-                            " Update particoes set status_=" + converte_status_particao(Convert.ToInt32(Status.STATUS_PARTICAO[i_])) +
-                            ", alarme=" + converte_status_particao_alarme(Convert.ToInt32(Status.STATUS_PARTICAO[i_])) + " ";
+                            " Update particoes set status_=" + converte_status_particao(Convert.ToInt32(Status.STATUS_PARTICAO[i_], 16)) +
+                            ", alarme=" + converte_status_particao_alarme(Convert.ToInt32(Status.STATUS_PARTICAO[i_], 16)) + " ";
                             parametros.SQL_Complementar +=
                                 "where (id_cliente=" + dados_sock.id_cliente + ") and (numero_particao =" + i_ + ");";
                         }
@@ -910,6 +910,7 @@ internal static partial class TCP_DRALELIN
                     if (emei_mac.Status.SimCard == 0) { v_sim = 1; }
                     if (emei_mac.Status.SimCard == 1) { v_sim = 2; }
 
+                    if (Funcoes_.testa_conexao(NS_) == false) { new Task(() => Funcoes_Eventos_.add_evento(IDTerminal, EndPointCliente, emei_mac.CONTA_A, "R250", "00", "000", "0", "JFL - Interno", "0")).Start(); }
                     bool atualiza_tabela = Task.Factory.StartNew(() =>
                     Funcoes_JFL_.atualiza_conexao_jfl(
                        emei_mac.CONTA_A, IDTerminal, ip, porta, true,
@@ -1141,6 +1142,7 @@ internal static partial class TCP_DRALELIN
             string conta = dralelin_m300.Conta_M300(dados);
 
             new Task(() => Funcoes_.ultimo_keep_live(IDTerminal, _IPEndPoint)).Start();
+            if (Funcoes_.testa_conexao(d_socket.EMEI_MAC) == false) { new Task(() => Funcoes_Eventos_.add_evento(IDTerminal, EndPointCliente, conta, "R250", "00", "000", "0", "JFL - Interno", "0")).Start(); }
             // The terminal is answered with 0x40 only when the connection is stored on the
             // account. Otherwise nothing is sent back.
             bool trata_conta = Task.Factory.StartNew(() => Funcoes_JFL_.atualiza_conexao_jfl(conta, IDTerminal, ip, porta, true, "", "", "", 0, 0, 0)).Result;
@@ -1398,25 +1400,25 @@ internal static partial class TCP_DRALELIN
                 parametros.data_hora_painel = resp_088.DATA_HORA.ToString();
 
                 parametros.SQL_Complementar +=
-                      " Update particoes set status_=" + converte_status_particao(Convert.ToInt32(resp_088.Status_A)) +
-                      ", alarme=" + converte_status_particao_alarme(Convert.ToInt32(resp_088.Status_A)) + " ";
+                      " Update particoes set status_=" + converte_status_particao(Convert.ToInt32(resp_088.Status_A, 16)) +
+                      ", alarme=" + converte_status_particao_alarme(Convert.ToInt32(resp_088.Status_A, 16)) + " ";
                 parametros.SQL_Complementar +=
                     "where (id_cliente=" + d_socket.id_cliente + ") and (numero_particao =1); ";
 
                 parametros.SQL_Complementar +=
-                    " Update particoes set status_=" + converte_status_particao(Convert.ToInt32(resp_088.Status_B)) +
-                    ", alarme=" + converte_status_particao_alarme(Convert.ToInt32(resp_088.Status_B)) + " ";
+                    " Update particoes set status_=" + converte_status_particao(Convert.ToInt32(resp_088.Status_B, 16)) +
+                    ", alarme=" + converte_status_particao_alarme(Convert.ToInt32(resp_088.Status_B, 16)) + " ";
                 parametros.SQL_Complementar +=
                     "where (id_cliente=" + d_socket.id_cliente + ") and (numero_particao =2); ";
 
                 parametros.SQL_Complementar +=
-                    " Update particoes set status_=" + converte_status_particao(Convert.ToInt32(resp_088.status_C)) +
-                    ", alarme=" + converte_status_particao_alarme(Convert.ToInt32(resp_088.status_C)) + " ";
+                    " Update particoes set status_=" + converte_status_particao(Convert.ToInt32(resp_088.status_C, 16)) +
+                    ", alarme=" + converte_status_particao_alarme(Convert.ToInt32(resp_088.status_C, 16)) + " ";
                 parametros.SQL_Complementar +=
                     "where (id_cliente=" + d_socket.id_cliente + ") and (numero_particao =3); ";
                 parametros.SQL_Complementar +=
-                    " Update particoes set status_=" + converte_status_particao(Convert.ToInt32(resp_088.status_D)) +
-                    ", alarme=" + converte_status_particao_alarme(Convert.ToInt32(resp_088.status_D)) + " ";
+                    " Update particoes set status_=" + converte_status_particao(Convert.ToInt32(resp_088.status_D, 16)) +
+                    ", alarme=" + converte_status_particao_alarme(Convert.ToInt32(resp_088.status_D, 16)) + " ";
                 parametros.SQL_Complementar +=
                     "where (id_cliente=" + d_socket.id_cliente + ") and (numero_particao =4); ";
 

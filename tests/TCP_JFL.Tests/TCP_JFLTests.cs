@@ -66,6 +66,16 @@ namespace TCP_JFL.Tests
             return f;
         }
 
+        /// <summary>Active (21) connection over Ethernet, identified by its MAC (bytes 16-21, "&lt;conta&gt;AABBCCDD"): account c1 c2, version 30, model 04.</summary>
+        static byte[] Ultra(byte c1, byte c2)
+        {
+            var f = new byte[30];
+            f[0] = 0x21;
+            new byte[] { c1, c2, 0xAA, 0xBB, 0xCC, 0xDD }.CopyTo(f, 16);
+            f[22] = c1; f[23] = c2; f[26] = 0x30; f[27] = 0x04;
+            return f;
+        }
+
         static byte[] Le(TcpClient c, int n)
         {
             var b = new byte[n];
@@ -133,20 +143,24 @@ namespace TCP_JFL.Tests
                 Espera("SELECT CONCAT(status_conexao_ip, jfl_modelo, jfl_versao, host, LENGTH(GuidConexao)) FROM clientes WHERE id=4001", "2A0050127.0.0.136");
                 Espera("SELECT COUNT(*) FROM eventos_chegada WHERE conta='4001' AND evento='R250'", 1);
             }
+            // an Active (21) panel of another model, registered by its MAC: accepted, R250 too
+            Cliente(4011);
+            Sql("UPDATE clientes SET MAC='4011AABBCCDD' WHERE id=4011");
+            using (var c = receptor.Conecta())
+            {
+                Envia(c, Ultra(0x40, 0x11));
+                Assert.Equal(new byte[] { 0x2B }, Le(c, 1));
+                Espera("SELECT COUNT(*) FROM eventos_chegada WHERE conta='4011' AND evento='R250'", 1);
+            }
         }
 
         [Fact]
         public void Modulo_desconhecido_e_recusado_e_fica_pendente()
         {
             Sql("DELETE FROM modulos_pendentes WHERE MAC='4999AABBCCDD'; INSERT INTO tipo_modulo_ip (tipo, descricao) SELECT 2, 'JFL' FROM DUAL WHERE NOT EXISTS (SELECT * FROM tipo_modulo_ip WHERE tipo=2);");
-            // Active (21) over Ethernet: identified by its MAC (bytes 16-21).
-            var f = new byte[30];
-            f[0] = 0x21;
-            new byte[] { 0x49, 0x99, 0xAA, 0xBB, 0xCC, 0xDD }.CopyTo(f, 16);
-            f[22] = 0x49; f[23] = 0x99; f[26] = 0x30; f[27] = 0x04;
             using (var c = receptor.Conecta())
             {
-                Envia(c, f);
+                Envia(c, Ultra(0x49, 0x99));
                 Assert.Equal(new byte[] { 0x2D }, Le(c, 1));
                 Espera("SELECT CONCAT(Conta, tipo, modelo, versao) FROM modulos_pendentes WHERE MAC='4999AABBCCDD'", "49992" + "04" + "30");
             }
