@@ -472,8 +472,7 @@ public class DRALELIN_100_Bus
         {
 
             i = i + 1;
-            // This throws FormatException when the hex digits of the byte contain a letter.
-            valor.SetValue(Convert.ToInt32(Conversion.Hex(dados[c])), i);
+            valor.SetValue(Convert.ToInt32(Conversion.Hex(dados[c]), 16), i);
 
         }
 
