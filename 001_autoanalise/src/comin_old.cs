@@ -200,8 +200,9 @@ public class Conecta_dados : IDisposable
             //NOTE:
             //WE ARE RETURNING AN OPEN CONNECTION HERE!!
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            Console.WriteLine("Erro - ExecuteDR " + ex.Message);
             return dr;
         }
     }   
@@ -673,8 +674,8 @@ public class funcoes_old
 
         dados_cliente_ dados = new dados_cliente_();
 
-        // If the client lookup fails its fields are null, and the ToString calls below throw
-        // NullReferenceException before the insert runs; that exception is not caught here.
+        // If the client lookup fails its fields are null, and texto_sql writes them as empty
+        // text.
         dados = dados_cliente(id_cliente);
 
         // Several text values are written with a leading space after the opening quote, so the
@@ -682,9 +683,9 @@ public class funcoes_old
         dr = cd.ExecuteDR("INSERT INTO ordens_servico" + 
             "(id_cliente, data_entrada, agenda, data_agenda, id_usuario, descricao_chamado, nome_cliente, endereco, bairro, cep, cidade, uf, numero, complemento, ponto_referencia, telefone_local, mostrar_usuarios, mostrar_zonas, classe, urgencia, cliente_monitorado, nome_solicitante, telefone_soicitante, conta,cliente_comum) " +
            "VALUE" +
-           "(" + id_cliente + ", now(), 0, now(), 1, '" + texto_sql(descricao.ToString()) + "', '" + texto_sql(dados.nome_cliente.ToString()) + "','" + texto_sql(dados.endereco.ToString()) +
-           "',' " + texto_sql(dados.bairro.ToString()) + "','" + texto_sql(dados.cep.ToString()) + "',' " + texto_sql(dados.cidade.ToString()) + "',' " + texto_sql(dados.uf.ToString()) + "',' " + texto_sql(dados.numero.ToString()) +
-           "',' " + texto_sql(dados.complemento.ToString()) +"',' "+texto_sql(dados.ponto_referencia.ToString())+ "','--',1,1,1,1,1,'Assistente do Sistema','----','"+ texto_sql(dados.conta .ToString())+"',0)");
+           "(" + id_cliente + ", now(), 0, now(), 1, '" + texto_sql(descricao) + "', '" + texto_sql(dados.nome_cliente) + "','" + texto_sql(dados.endereco) +
+           "',' " + texto_sql(dados.bairro) + "','" + texto_sql(dados.cep) + "',' " + texto_sql(dados.cidade) + "',' " + texto_sql(dados.uf) + "',' " + texto_sql(dados.numero) +
+           "',' " + texto_sql(dados.complemento) +"',' "+texto_sql(dados.ponto_referencia)+ "','--',1,1,1,1,1,'Assistente do Sistema','----','"+ texto_sql(dados.conta)+"',0)");
 
         try
         {
