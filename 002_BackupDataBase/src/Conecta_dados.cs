@@ -106,8 +106,8 @@ public class Conecta_dados : IDisposable
     }
 
     /// <summary>
-    /// Any failure is swallowed and returns an empty or partly filled DataSet, so callers cannot
-    /// tell an error from an empty result.
+    /// Any failure is passed on to the caller as an exception, so an error is not mistaken for an
+    /// empty result.
     /// </summary>
     public DataSet ExecuteDS(string sql)
     {
@@ -128,6 +128,8 @@ public class Conecta_dados : IDisposable
         }
         catch (Exception)
         {
+            adap.Dispose();
+            throw;
         }
         return ds;
     }
@@ -159,6 +161,13 @@ public class Conecta_dados : IDisposable
 
     public void Dispose()
     {
+        if (mSqlConexao != null)
+        {
+            mSqlConexao.Close();
+            mSqlConexao.Dispose();
+            mSqlConexao = null;
+        }
+        cmd.Dispose();
         GC.SuppressFinalize(this);
     }
 

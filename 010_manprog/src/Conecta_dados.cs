@@ -118,8 +118,7 @@ public class Conecta_dados: IDisposable
 			cmd.Connection = mSqlConexao;
 
 			da.SelectCommand = cmd;
-			// Any failure is swallowed, so the caller gets an empty DataSet rather than an
-			// exception.
+			// Any failure reaches the caller as an exception, not as an empty DataSet.
 			da.Fill(ds);
 			da.Dispose();
 
@@ -127,6 +126,7 @@ public class Conecta_dados: IDisposable
 		}
 		catch (Exception)
 		{
+			throw;
 		}
 		return ds;
 	}
@@ -171,8 +171,9 @@ public class Conecta_dados: IDisposable
 			cmd.Dispose();
 			return dr;
 		}
-		catch (Exception)
+		catch (Exception ex)
 		{
+			Console.WriteLine(ex.Message);
 		}
 		return dr;
 	}
