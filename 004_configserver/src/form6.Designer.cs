@@ -115,13 +115,13 @@ namespace config_server
 				ProgressBar1.Visible =false;
 				// Configurando intra								
 				Task task = new Task(() => { ler_web_config(); });
-				task.Start();
+				task.RunSynchronously();
 				task.Wait();
 				System.Threading.Thread.Sleep(1000);
 
 				// COnfigurando API
 				Task task1 = new Task(() => { ler_web_config_api(); });
-				task1.Start();
+				task1.RunSynchronously();
 				task1.Wait();
 
 			}
