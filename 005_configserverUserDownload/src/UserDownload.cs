@@ -103,6 +103,8 @@ namespace config_server_UserDownload
 
 				// FileMode.Create overwrites any existing file at this path.
 				FileStream fs = new FileStream(this.whereToSave, FileMode.Create);
+				try
+				{
 				int position = 0;
 				Stopwatch stopWatch = new Stopwatch();
 				// Stays -1 until five reads have been timed; only the first call, before the loop,
@@ -154,9 +156,13 @@ namespace config_server_UserDownload
 						}
 					}
 				}
+				}
+				finally
+				{
 				// termina o download
-				response.GetResponseStream().Close();
 				fs.Close();
+				response.Close();
+				}
 
 				//Si cancelaron ? 
 				if (BackgroundWorker1.CancellationPending)
