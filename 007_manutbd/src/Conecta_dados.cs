@@ -155,19 +155,23 @@ private MySql.Data.MySqlClient.MySqlTransaction mSqlTransacao = null;
                 // The reader holds the connection open; only one open reader per connection is
                 // allowed, so callers must close it before the next Execute call on this object.
                 dr = cmd.ExecuteReader();
-                cmd.Dispose();
 
                 return dr;
             }
             catch (Exception)
             {
-                // On failure this returns null, so callers that call Close or Read on the result
-                // get a NullReferenceException.
-                return dr;
+                // On failure the original exception reaches the caller.
+                throw;
             }
         }
         public void Dispose()
         {
+            cmd.Dispose();
+            if (mSqlConexao != null)
+            {
+                mSqlConexao.Dispose();
+                mSqlConexao = null;
+            }
             GC.SuppressFinalize(this);
         }
     }
