@@ -308,6 +308,8 @@ namespace Funcoes
         {
             _banco_dados Bc = new _banco_dados();
             string SQL = ("update ocorrencias set status=2, alerta=1 where id=" + (id + ";"));
+            try
+            {
             int r = Bc.ExecuteSQL(SQL);
             if ((r == 0))
             {
@@ -318,6 +320,12 @@ namespace Funcoes
             {
                 Log_?.Invoke("Fim Espera", "Ocorrência: " + id + " saiu da espera!");
                 return;
+            }
+            }
+            finally
+            {
+                Bc.CloseConnection();
+                Bc.Dispose();
             }
         }
 
@@ -351,6 +359,8 @@ namespace Funcoes
                 SQL += "update zonas set status_alarme=0 where (id_cliente=" + id_cliente + ") and (id_particao=" + particao + ");";
             }
 
+            try
+            {
             int r = Bc.ExecuteSQL(SQL);
             if ((r == 0))
             {
@@ -368,6 +378,12 @@ namespace Funcoes
             {
                 Log_?.Invoke("Evento Acesso", "Partição: " + particao + " atualizado satus, limpando zonas anuladas!");
                 return;
+            }
+            }
+            finally
+            {
+                Bc.CloseConnection();
+                Bc.Dispose();
             }
         }
 
@@ -1964,7 +1980,8 @@ namespace Funcoes
                             }
                             else
                             {
-                                Task Local_Task = new Task(() => termina_permanencia(Conversions.ToInteger(dr["id_cliente"]), particao));
+                                int id_cliente_permanencia = Conversions.ToInteger(dr["id_cliente"]);
+                                Task Local_Task = new Task(() => termina_permanencia(id_cliente_permanencia, particao));
                                 Local_Task.Start();
                                 log_p += Convert.ToString(dr["conta"]) + " - " + particao + " -> Tem permanencia!" + Environment.NewLine;
                                 res = 3;
@@ -2132,19 +2149,19 @@ namespace Funcoes
             int minuto = DateAndTime.Now.Minute;
             if ((minuto > 45))
             {
-                hora += 1;
+                hora = (hora + 1) % 24;
                 res = (formata_zero_data(hora.ToString()) + "30");
             }
 
             else if (((minuto <= 45) & (minuto > 30)))
             {
-                hora += 1;
+                hora = (hora + 1) % 24;
                 res = (formata_zero_data(hora.ToString()) + "00");
             }
 
             else if ((minuto > 15))
             {
-                hora += 1;
+                hora = (hora + 1) % 24;
                 res = (formata_zero_data(hora.ToString()) + "00");
             }
 
