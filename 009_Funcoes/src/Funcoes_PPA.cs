@@ -140,13 +140,13 @@ namespace Funcoes
 
         }
         /// <summary>
-        /// Matches on host only, so every row with that host gets the carrier, whatever its porta.
+        /// Matches on host and porta, so only the row of that host and porta gets the carrier.
         /// </summary>
         public bool ajusta_ppa_operadora(string host, string porta, string operadora)
         {
             _banco_dados mybanco = new _banco_dados();
 
-            MySql.Data.MySqlClient.MySqlDataReader ds_exec = mybanco.ExecuteDR("update clientes set jfl_operadora='" + escapa_sql(operadora) + "', ultima_conexao = now() where host='" + escapa_sql(host) + "'");
+            MySql.Data.MySqlClient.MySqlDataReader ds_exec = mybanco.ExecuteDR("update clientes set jfl_operadora='" + escapa_sql(operadora) + "', ultima_conexao = now() where host=('" + escapa_sql(host) + "') and (porta ='" + escapa_sql(porta) + "')");
 
             try
             {
