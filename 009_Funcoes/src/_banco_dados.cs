@@ -78,9 +78,7 @@ namespace Funcoes
             catch (Exception Erro)
             {
                 System.Console.WriteLine(Erro.Message);
-                System.Console.WriteLine("Press any key to continue...");
-                System.Console.ReadKey(true);
-                return;
+                throw;
             }
             finally
             {
@@ -127,7 +125,7 @@ namespace Funcoes
             }
             catch (Exception)
             {
-                return dataSet;
+                throw;
             }
         }
 
@@ -163,7 +161,7 @@ namespace Funcoes
             }
             catch (Exception)
             {
-                return num;
+                throw;
             }
         }
 
@@ -177,6 +175,7 @@ namespace Funcoes
             if (disposing)
             {
                 handle.Dispose();
+                this.mSqlConexao?.Dispose();
             }
 
             disposed = true;
