@@ -148,8 +148,9 @@ public class Conecta_dados: IDisposable
 			cmd.Dispose();
 			return dr;
 		}
-		catch (Exception)
+		catch (Exception ex)
 		{
+			Console.WriteLine(ex.Message);
 		}
 		return dr;
 	}
