@@ -263,7 +263,7 @@ namespace man_prog
 
 		/// <summary>
 		/// A DBNull in any column makes its cast throw, so the fields after it stay null. add_os
-		/// then fails calling ToString on them.
+		/// then stores them as empty text.
 		/// </summary>
 		public dados_cliente_ dados_cliente(int id_cliente)
 		{
@@ -319,16 +319,16 @@ namespace man_prog
 			dados_cliente_ dados = dados_cliente(id_cliente);
 			tabela = conecta.ExecuteDR("INSERT INTO ordens_servico(id_cliente, data_entrada, agenda, data_agenda, id_usuario, descricao_chamado, nome_cliente, endereco, bairro, cep, cidade, uf, numero, complemento, ponto_referencia, telefone_local, mostrar_usuarios, mostrar_zonas, classe, urgencia, cliente_monitorado, nome_solicitante, telefone_soicitante, conta,cliente_comum) VALUE(" + id_cliente + ", now(), 0, now(), 1, @descricao, @nome_cliente,@endereco,@bairro,@cep,@cidade,@uf,@numero,@complemento,@ponto_referencia,'--',1,1,1,1,1,'Assistente do Sistema','----',@conta,0)",
 				new MySqlParameter("@descricao", descricao.ToString()),
-				new MySqlParameter("@nome_cliente", dados.nome_cliente.ToString()),
-				new MySqlParameter("@endereco", dados.endereco.ToString()),
-				new MySqlParameter("@bairro", " " + dados.bairro.ToString()),
-				new MySqlParameter("@cep", dados.cep.ToString()),
-				new MySqlParameter("@cidade", " " + dados.cidade.ToString()),
-				new MySqlParameter("@uf", " " + dados.uf.ToString()),
-				new MySqlParameter("@numero", " " + dados.numero.ToString()),
-				new MySqlParameter("@complemento", " " + dados.complemento.ToString()),
-				new MySqlParameter("@ponto_referencia", " " + dados.ponto_referencia.ToString()),
-				new MySqlParameter("@conta", dados.conta.ToString()));
+				new MySqlParameter("@nome_cliente", dados.nome_cliente ?? ""),
+				new MySqlParameter("@endereco", dados.endereco ?? ""),
+				new MySqlParameter("@bairro", " " + dados.bairro),
+				new MySqlParameter("@cep", dados.cep ?? ""),
+				new MySqlParameter("@cidade", " " + dados.cidade),
+				new MySqlParameter("@uf", " " + dados.uf),
+				new MySqlParameter("@numero", " " + dados.numero),
+				new MySqlParameter("@complemento", " " + dados.complemento),
+				new MySqlParameter("@ponto_referencia", " " + dados.ponto_referencia),
+				new MySqlParameter("@conta", dados.conta ?? ""));
 			try
 			{
 				tabela.Close();
