@@ -88,6 +88,10 @@ namespace VideoDeviceGateway.Tests
             Assert.NotNull(ocorrencia);
             Assert.Equal(ocorrencia, Gateway.Sql("SELECT id_ocorrencia FROM eventos_chegada WHERE conta='6101'"));
             Assert.Equal("01", Gateway.Sql("SELECT particao FROM eventos_buffer WHERE conta='6101' AND evento='E130'"));
+
+            // Content-Length counts UTF-8 bytes: an accented body is read whole, and the stream stays in step.
+            gateway.Dispositivo.EnviaAlerta("{\"EventNotificationAlert\":{\"eventType\":\"VMD\",\"devIndex\":\"VDG-6101\",\"channelID\":\"1\",\"channelName\":\"Portão da Área de Serviço\"}}");
+            Assert.True(Gateway.Espera(() => Eventos(6101, "E130") == 2));
         }
 
         [Fact]

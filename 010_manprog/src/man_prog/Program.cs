@@ -71,9 +71,8 @@ namespace man_prog
                         {
                             obs += "<br/>Revisar, atualizar contatos e usuários novos e existentens, remover os velhos.";
                         }
-                        // The observation column is cast to int, so a text column would throw and
-                        // stop the whole loop.
-                        obs = obs + "<br/>" + (int)tabela["manutencao_programada_observacao"];
+                        // The observation column is converted to text whatever its stored type.
+                        obs = obs + "<br/>" + Convert.ToString(tabela["manutencao_programada_observacao"]);
                         if (os_ >= 1)
                         {
                             _log.altera_os(os_, "<br/>" + obs, false);
