@@ -135,7 +135,7 @@ public class Conecta_dados : IDisposable
         catch (Exception)
         {
 
-            return ret;
+            throw;
         }
 
 
@@ -163,7 +163,7 @@ public class Conecta_dados : IDisposable
         catch (Exception)
         {
 
-            return ret;
+            throw;
         }
     }
 
