@@ -110,6 +110,7 @@ public class Conecta_dados : IDisposable
 		}
 		catch (Exception)
 		{
+			throw;
 		}
 
 		return resultSetDataSet;
@@ -130,6 +131,7 @@ public class Conecta_dados : IDisposable
 		}
 		catch (Exception)
 		{
+			throw;
 		}
 
 		return dataReader;
@@ -137,6 +139,12 @@ public class Conecta_dados : IDisposable
 
 	public void Dispose()
 	{
+		cmd.Dispose();
+		if (mSqlConexao != null)
+		{
+			mSqlConexao.Dispose();
+			mSqlConexao = null;
+		}
 		GC.SuppressFinalize(this);
 	}
 }
