@@ -51,8 +51,9 @@ namespace Log4Net
             // it.
             hierarchy.Root.AddAppender(roller);
 
-            // The memory appender also keeps every event in memory.
+            // The memory appender is attached but its threshold keeps it from retaining events.
             MemoryAppender memory = new MemoryAppender();
+            memory.Threshold = log4net.Core.Level.Off;
             memory.ActivateOptions();
             hierarchy.Root.AddAppender(memory);
 
