@@ -50,7 +50,7 @@ namespace TCP_CALLAZO
         {
 
             evento_ _evento = new evento_();
-            // The packet needs at least 19 bytes. Byte 0 and byte 8 are never read.
+            // The packet needs at least 19 bytes. Byte 0 is never read.
             if (pacote_ == null || pacote_.Length < 19)
             {
                 return _evento;
@@ -58,7 +58,7 @@ namespace TCP_CALLAZO
             _evento.byte_1 = Conversion.Hex(pacote_[1]);
             _evento.byte_2 = Conversion.Hex(pacote_[2]);
             _evento.conta = converte_(Conversion.Hex(pacote_[3])) + converte_(Conversion.Hex(pacote_[4])) + converte_(Conversion.Hex(pacote_[5])) + converte_(Conversion.Hex(pacote_[6]));
-            _evento.protocolo = converte_(Conversion.Hex(pacote_[7])) + converte_(Conversion.Hex(pacote_[7]));
+            _evento.protocolo = converte_(Conversion.Hex(pacote_[7])) + converte_(Conversion.Hex(pacote_[8]));
             var evt = "";
             // The hex text of byte 9 is parsed as a decimal number. A value of 1 gives the prefix
             // "E", 3 gives "R", and any other value gives no prefix.
