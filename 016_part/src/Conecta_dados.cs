@@ -100,9 +100,8 @@ public class Conecta_dados : IDisposable
     //Função para fechar a conexão
     public void CloseConnection()
     {
-        // Throws if the connection was already closed here, because the field is set to null after
-        // the first close.
-        if (mSqlConexao.State == ConnectionState.Open)
+        // The field is set to null after the first close, so a later call does nothing.
+        if (mSqlConexao != null && mSqlConexao.State == ConnectionState.Open)
         {
             mSqlConexao.Close();
             mSqlConexao.Dispose();
@@ -130,6 +129,7 @@ public class Conecta_dados : IDisposable
         }
         catch (Exception)
         {            
+            throw;
         }
 
         return dataDs;
@@ -148,11 +148,13 @@ public class Conecta_dados : IDisposable
             dAdapter = cmd.ExecuteReader();
 
             cmd.Dispose();
+            cmd = new MySqlCommand();
 
             return dAdapter;
         }
         catch (Exception)
         {
+            throw;
         }
 
         return dAdapter;
@@ -161,6 +163,13 @@ public class Conecta_dados : IDisposable
 
     public void Dispose()
     {
+        if (mSqlConexao != null)
+        {
+            mSqlConexao.Close();
+            mSqlConexao.Dispose();
+            mSqlConexao = null;
+        }
+        cmd.Dispose();
         GC.SuppressFinalize(this);
     }
 }
