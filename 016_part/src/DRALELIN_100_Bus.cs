@@ -189,17 +189,17 @@ public class DRALELIN_100_Bus
 
     public reposta_logar_ trata_resposta_login (byte[] pacote_)
     {        
-        // NS_ (bytes 11..29) overlaps IMEI_ (21..14) and MAC_ (36..11). When the end index is
-        // below the start, parte returns an empty string, so IMEI_ and MAC_ come back empty.
+        // NS_ (bytes 11..20), IMEI_ (21..35) and MAC_ (36..47) follow each other without overlap;
+        // parte takes an inclusive end index.
         return new reposta_logar_ {
 
             MODELO_ =  Conversion.Hex(pacote_[4]),
-            VERSAO_ = parte_2(pacote_, 5, 2),
+            VERSAO_ = parte_2(pacote_, 5, 7),
             RESULTADO = formata_zero(Conversion.Hex(pacote_[8])),
-            KP = hex_to_char_(parte(pacote_, 9, 1)),
-            NS_ = hex_to_char_(parte(pacote_, 11, 29)),
-            IMEI_ = hex_to_char_(parte(pacote_, 21, 14)),
-            MAC_ = hex_to_char_(parte(pacote_, 36, 11)),
+            KP = hex_to_char_(parte(pacote_, 9, 10)),
+            NS_ = hex_to_char_(parte(pacote_, 11, 20)),
+            IMEI_ = hex_to_char_(parte(pacote_, 21, 35)),
+            MAC_ = hex_to_char_(parte(pacote_, 36, 47)),
             NOTIF = Conversion.Hex(pacote_[48]),
             PERMISSAO = binario_to_permissoes(hex_binario(Conversion.Hex(pacote_[49])))
            
