@@ -64,7 +64,8 @@ public class DRALELIN_Ultra
         conexao_1_6_1_4 cabecalho;
         cabecalho.comando = Conversion.Hex(pacote_[0]);
         cabecalho.IMEI = parte(pacote_, 1, 15);
-        cabecalho.MAC = parte(pacote_, 16, 21);
+        cabecalho.MAC = formata_zero(Conversion.Hex(pacote_[16])) + formata_zero(Conversion.Hex(pacote_[17])) + formata_zero(Conversion.Hex(pacote_[18])) +
+            formata_zero(Conversion.Hex(pacote_[19])) + formata_zero(Conversion.Hex(pacote_[20])) + formata_zero(Conversion.Hex(pacote_[21]));
         cabecalho.CONTA_A = formata_zero(Conversion.Hex(pacote_[22])) + formata_zero(Conversion.Hex(pacote_[23]));
         cabecalho.CONTA_B = formata_zero(Conversion.Hex(pacote_[24])) + formata_zero(Conversion.Hex(pacote_[25]));
         cabecalho.VERSAO = formata_zero(Conversion.Hex(pacote_[26]));
