@@ -20,6 +20,7 @@ static partial class TCP_DRALELIN
 
     private static byte[] contador;
     static long id_comando = 0;
+    static int em_execucao = 0;
 
     /// <summary>
     /// Maps partition status codes to 0, 1 or 2. Both the low codes 0x1 to 0x4 and the 0x5x codes
@@ -96,8 +97,8 @@ static partial class TCP_DRALELIN
     }
 
     /// <summary>
-    /// Every tick starts a new task without waiting for the previous one. A fetch that takes longer
-    /// than two seconds therefore overlaps the next one, and the tasks share id_comando.
+    /// Every tick starts a new task unless the previous one is still running, in which case the
+    /// tick is skipped, so only one task uses id_comando at a time.
     /// </summary>
     private static void tick(object sender, System.Timers.ElapsedEventArgs e)
     { 
@@ -106,7 +107,8 @@ static partial class TCP_DRALELIN
 
     private static void busca_comandos()
     {
-        Task novatask = new Task(() => { busca_comandos_(); });
+        if (System.Threading.Interlocked.CompareExchange(ref em_execucao, 1, 0) != 0) return;
+        Task novatask = new Task(() => { try { busca_comandos_(); } finally { System.Threading.Interlocked.Exchange(ref em_execucao, 0); } });
         novatask.Start();
     }
 
@@ -114,6 +116,7 @@ static partial class TCP_DRALELIN
     {
         try
         {
+            id_comando = 0;
             WebRequest myWebRequest;
             myWebRequest = WebRequest.Create(new Uri("http://localhost:3001/API/comandostcp/"));
             myWebRequest.Method = "GET";
@@ -393,9 +396,9 @@ static partial class TCP_DRALELIN
 
             System.Console.ResetColor();
             // After a web error the last id read is deleted even if that command did not cause the
-            // failure. If the fetch itself failed, this is the id from an earlier batch, or 0 if
-            // none was ever read.
-            limpa_comando_tcp(id_comando);
+            // failure. If the fetch itself failed, no id has been read in this run and nothing is
+            // deleted.
+            if (id_comando != 0) limpa_comando_tcp(id_comando);
 
             Log4Net.LogHelper.WriteLog(typeof(TCP_DRALELIN), e);
         }
