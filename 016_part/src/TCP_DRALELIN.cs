@@ -537,46 +537,46 @@ internal static partial class TCP_DRALELIN
                     {
 
                         parametros.SQL_Complementar +=
-                            " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[1].bit0 +
+                            " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[i_].bit0 +
                             " where (id_cliente=" + dados_sock.id_cliente + ") " +
                             " and (zona=" + sq_2 + ");";
                         sq_2 += 1;
                         parametros.SQL_Complementar +=
-                            " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[1].bit1 +
+                            " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[i_].bit1 +
                              " where (id_cliente=" + dados_sock.id_cliente + ") " +
                             " and (zona=" + sq_2 + ");";
                         sq_2 += 1;
 
                         parametros.SQL_Complementar +=
-                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[1].bit2 +
+                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[i_].bit2 +
                            " where (id_cliente=" + dados_sock.id_cliente + ") " +
                           " and (zona=" + sq_2 + ");";
                         sq_2 += 1;
 
                         parametros.SQL_Complementar +=
-                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[1].bit3 +
+                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[i_].bit3 +
                            " where (id_cliente=" + dados_sock.id_cliente + ") " +
                           " and (zona=" + sq_2 + ");";
                         sq_2 += 1;
 
                         parametros.SQL_Complementar +=
-                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[1].bit4 +
+                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[i_].bit4 +
                            " where (id_cliente=" + dados_sock.id_cliente + ") " +
                           " and (zona=" + sq_2 + ");";
                         sq_2 += 1;
 
                         parametros.SQL_Complementar +=
-                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[1].bit5 +
+                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[i_].bit5 +
                            " where (id_cliente=" + dados_sock.id_cliente + ") " +
                           " and (zona=" + sq_2 + ");";
                         sq_2 += 1;
                         parametros.SQL_Complementar +=
-                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[1].bit6 +
+                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[i_].bit6 +
                            " where (id_cliente=" + dados_sock.id_cliente + ") " +
                           " and (zona=" + sq_2 + ");";
                         sq_2 += 1;
                         parametros.SQL_Complementar +=
-                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[1].bit7 +
+                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[i_].bit7 +
                            " where (id_cliente=" + dados_sock.id_cliente + ") " +
                           " and (zona=" + sq_2 + ");";
                         sq_2 += 1;
@@ -784,46 +784,46 @@ internal static partial class TCP_DRALELIN
                     {
 
                         parametros.SQL_Complementar +=
-                            " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[1].bit0 +
+                            " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[i_].bit0 +
                             " where (id_cliente=" + dados_sock.id_cliente + ") " +
                             " and (zona=" + sq_2 + ");";
                         sq_2 += 1;
                         parametros.SQL_Complementar +=
-                             " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[1].bit1 +
+                             " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[i_].bit1 +
                              " where (id_cliente=" + dados_sock.id_cliente + ") " +
                             " and (zona=" + sq_2 + ");";
                         sq_2 += 1;
 
                         parametros.SQL_Complementar +=
-                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[1].bit2 +
+                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[i_].bit2 +
                            " where (id_cliente=" + dados_sock.id_cliente + ") " +
                           " and (zona=" + sq_2 + ");";
                         sq_2 += 1;
 
                         parametros.SQL_Complementar +=
-                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[1].bit3 +
+                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[i_].bit3 +
                            " where (id_cliente=" + dados_sock.id_cliente + ") " +
                           " and (zona=" + sq_2 + ");";
                         sq_2 += 1;
 
                         parametros.SQL_Complementar +=
-                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[1].bit4 +
+                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[i_].bit4 +
                            " where (id_cliente=" + dados_sock.id_cliente + ") " +
                           " and (zona=" + sq_2 + ");";
                         sq_2 += 1;
 
                         parametros.SQL_Complementar +=
-                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[1].bit5 +
+                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[i_].bit5 +
                            " where (id_cliente=" + dados_sock.id_cliente + ") " +
                           " and (zona=" + sq_2 + ");";
                         sq_2 += 1;
                         parametros.SQL_Complementar +=
-                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[1].bit6 +
+                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[i_].bit6 +
                            " where (id_cliente=" + dados_sock.id_cliente + ") " +
                           " and (zona=" + sq_2 + ");";
                         sq_2 += 1;
                         parametros.SQL_Complementar +=
-                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[1].bit7 +
+                          " Update zonas set permissao_anula=" + dralelin_resposta.P_ANLR[i_].bit7 +
                            " where (id_cliente=" + dados_sock.id_cliente + ") " +
                           " and (zona=" + sq_2 + ");";
                         sq_2 += 1;

@@ -215,19 +215,20 @@ namespace TCP_JFL.Tests
         {
             Sql("DELETE FROM particoes WHERE id_cliente=4004; DELETE FROM zonas WHERE id_cliente=4004; DELETE FROM pgm WHERE id_cliente=4004;" +
                 "INSERT INTO particoes (id_cliente, numero_particao) VALUES (4004, 1), (4004, 2);" +
-                "INSERT INTO zonas (id_cliente, zona, ativa) VALUES (4004, 1, 1), (4004, 2, 1), (4004, 3, 1);" +
+                "INSERT INTO zonas (id_cliente, zona, ativa) VALUES (4004, 1, 1), (4004, 2, 1), (4004, 3, 1), (4004, 9, 1);" +
                 "INSERT INTO pgm (id_cliente, PGM) VALUES (4004, 1), (4004, 2), (4004, 3);");
             using (var c = Conectado(4004))
             {
                 // Reply 4D of an A0 panel: clock 14/12/26 16:30:00, PGMs 1 and 3 on, partition 1 armed in alarm (0x53), 2 in stay (3),
-                // zones 1 open (1), 2 closed (2), 3 off (0), partition 1 may be disarmed.
+                // zones 1 open (1), 2 closed (2), 3 off (0), partition 1 may be disarmed, zones 1-8 may not be bypassed, 9-16 may.
                 var f = new byte[117];
                 f[0] = 0x7B; f[1] = 117; f[2] = 4; f[3] = 0x4D;
                 new byte[] { 0x14, 0x12, 0x26, 0x16, 0x30, 0x00 }.CopyTo(f, 6);
-                f[12] = 0x8C; f[13] = 0x05; f[14] = 0x53; f[15] = 0x03; f[31] = 0x12; f[88] = 0x01;
+                f[12] = 0x8C; f[13] = 0x05; f[14] = 0x53; f[15] = 0x03; f[31] = 0x12; f[88] = 0x01; f[105] = 0xFF;
                 Envia(c, f);
                 Espera("SELECT GROUP_CONCAT(status_, alarme, permissao_desarma ORDER BY numero_particao) FROM particoes WHERE id_cliente=4004", "211,200");
-                Espera("SELECT GROUP_CONCAT(status_zona, status_alarme, ativa ORDER BY zona) FROM zonas WHERE id_cliente=4004", "121,211,000");
+                Espera("SELECT GROUP_CONCAT(status_zona, status_alarme, ativa ORDER BY zona) FROM zonas WHERE id_cliente=4004", "121,211,000,000");
+                Espera("SELECT GROUP_CONCAT(permissao_anula ORDER BY zona) FROM zonas WHERE id_cliente=4004", "0,0,0,1");
                 Espera("SELECT GROUP_CONCAT(status_ ORDER BY PGM) FROM pgm WHERE id_cliente=4004", "1,0,1");
                 Espera("SELECT data_hora_painel LIKE '%16:30:00%' FROM clientes WHERE id=4004", 1);
             }
