@@ -147,8 +147,10 @@ public class Conecta_dados
 
             return dtsTabelaTmp;
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            Console.WriteLine(Console.Title + "> ExecuteDS> ERRO> " + ex.Message);
+            throw;
         }
 
         return dtsTabelaTmp;
