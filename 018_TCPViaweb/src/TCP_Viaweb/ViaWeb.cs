@@ -168,7 +168,7 @@ namespace TCP_Viaweb
 
         public String StatusAreas(long id, String idISEP)
         {
-            return "{\"oper\":[{\"id\":" + id + ",\"acao\":\"executar\",\"idISEP\":\"" + idISEP + "\",\"comando\":[{ \"cmd\":\"fontes\"}]}]}";
+            return "{\"oper\":[{\"id\":" + id + ",\"acao\":\"executar\",\"idISEP\":\"" + idISEP + "\",\"comando\":[{ \"cmd\":\"particoes\"}]}]}";
         }
 
         public String StatusSistema(long id, String idISEP)
