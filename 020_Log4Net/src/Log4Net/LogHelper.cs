@@ -39,9 +39,10 @@ namespace Log4Net
             roller.StaticLogFileName = false;
             roller.ActivateOptions();
             hierarchy.Root.AddAppender(roller);
-            // The memory appender keeps every event in memory until it is cleared, on top of the
-            // file output.
+            // The memory appender is registered alongside the file output but records no events,
+            // so its memory use stays constant.
             MemoryAppender memory = new MemoryAppender();
+            memory.Threshold = log4net.Core.Level.Off;
             memory.ActivateOptions();
             hierarchy.Root.AddAppender(memory);
 
