@@ -640,10 +640,15 @@ namespace VideoDeviceGateway
 
                     // The body starts after the first blank line following the header. Example:
                     // when the blank line begins at index 100, contentBegin is 104, and with
-                    // Content-Length 512, contentEnd is 616.
+                    // Content-Length 512 on an ASCII body, contentEnd is 616.
                     int contentBegin = m_strDataCB.IndexOf("\r\n\r\n", contentLenBegin);
                     contentBegin += "\r\n\r\n".Length;
-                    int contentEnd = contentBegin + iContentLen;
+                    int iContentChars = byteCountToCharCount(m_strDataCB, contentBegin, iContentLen);
+                    if (-1 == iContentChars)
+                    {
+                        break;
+                    }
+                    int contentEnd = contentBegin + iContentChars;
                     // The body is incomplete. Everything is kept until enough bytes have arrived
                     // to reach contentEnd.
                     if (contentEnd > m_strDataCB.Length)
@@ -657,9 +662,9 @@ namespace VideoDeviceGateway
                     int boundaryIndex_tmp = strContent.IndexOf(m_strBoundary);
                     while (boundaryIndex_tmp >= 0)
                     {
-                        // contentBegin and iContentLen are indexes into strContent, because
+                        // contentBegin and iContentChars are indexes into strContent, because
                         // strContent starts where the buffer started.
-                        string strMessage = strContent.Substring(contentBegin, iContentLen);
+                        string strMessage = strContent.Substring(contentBegin, iContentChars);
                         if (!m_subscribe)
                         {
                             // The first part after subscribing is the response. The id is read as
@@ -750,6 +755,27 @@ namespace VideoDeviceGateway
                 Console.WriteLine(Console.Title + "> \n data CallBack Erro:{0}", ex.Message);
                 LogHelper.WriteLog(typeof(Program), ex);
             }
+        }
+
+        /// <summary>
+        /// Returns how many characters from start make up byteCount UTF-8 bytes, or -1 when the
+        /// text does not yet hold that many bytes.
+        /// </summary>
+        private static int byteCountToCharCount(string s, int start, int byteCount)
+        {
+            int bytes = 0;
+            int i = start;
+            while (bytes < byteCount)
+            {
+                if (i >= s.Length)
+                {
+                    return -1;
+                }
+                int n = (char.IsHighSurrogate(s[i]) && i + 1 < s.Length) ? 2 : 1;
+                bytes += Encoding.UTF8.GetByteCount(s.ToCharArray(i, n));
+                i += n;
+            }
+            return i - start;
         }
 
         /// <summary>
