@@ -52,6 +52,7 @@ namespace Log4Net
             repo.Root.AddAppender(roller);
 
             var memory = new MemoryAppender();
+            memory.Threshold = log4net.Core.Level.Off;
             memory.ActivateOptions();
             repo.Root.AddAppender(memory);
             repo.Configured = true;

@@ -36,6 +36,7 @@ namespace Log4Net
             repo.Root.AddAppender(roller);
 
             MemoryAppender memory = new MemoryAppender();
+            memory.Threshold = log4net.Core.Level.Off;
             memory.ActivateOptions();
             repo.Root.AddAppender(memory);
 
