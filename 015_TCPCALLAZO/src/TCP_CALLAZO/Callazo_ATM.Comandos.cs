@@ -76,22 +76,22 @@ namespace TCP_CALLAZO
             byte CON = 0x80;
             // Each field is read from DateTime.Now separately, so all seven fields are taken
             // within the same call.
-            byte syb1 = Dec_Byte_(DateTime.Now.Second);
-            byte syb2 = Dec_Byte_(DateTime.Now.Minute);
-            byte syb3 = Dec_Byte_(DateTime.Now.Hour);
-            byte syb4 = Dec_Byte_(DateTime.Now.Day);
+            byte segundo = Dec_Byte_(DateTime.Now.Second);
+            byte minuto = Dec_Byte_(DateTime.Now.Minute);
+            byte hora = Dec_Byte_(DateTime.Now.Hour);
+            byte dia = Dec_Byte_(DateTime.Now.Day);
             // DayOfWeek counts from Sunday = 0 to Saturday = 6.
-            byte syb5 = Dec_Byte_(Convert.ToInt32(DateTime.Now.DayOfWeek));
-            byte syb6 = Dec_Byte_(DateTime.Now.Month);
+            byte dia_semana = Dec_Byte_(Convert.ToInt32(DateTime.Now.DayOfWeek));
+            byte mes = Dec_Byte_(DateTime.Now.Month);
             // Only the last two digits of the year are sent: for 2024 the string "2024" gives
             // "24", which becomes 24.
-            byte syb7 = Dec_Byte_(Convert.ToInt32(DateTime.Now.Year.ToString().Substring(2, 2)));
-            byte CKS = (byte)(TAM ^ CON ^ syb7 ^ syb6 ^ syb4 ^ syb5 ^ syb3 ^ syb2 ^ syb1 ^ 0xFF);
+            byte ano = Dec_Byte_(Convert.ToInt32(DateTime.Now.Year.ToString().Substring(2, 2)));
+            byte CKS = (byte)(TAM ^ CON ^ ano ^ mes ^ dia ^ dia_semana ^ hora ^ minuto ^ segundo ^ 0xFF);
 
             // The wire order is year, month, day, weekday, hour, minute, second, which is the
             // reverse of the order the fields are read in. The check byte does not depend on the
             // order because XOR is commutative.
-            comando_ = new byte[] { TAM, CON, syb7, syb6, syb4, syb5, syb3, syb2, syb1, CKS };
+            comando_ = new byte[] { TAM, CON, ano, mes, dia, dia_semana, hora, minuto, segundo, CKS };
 
             return comando_;
         }
@@ -214,16 +214,16 @@ namespace TCP_CALLAZO
                 // The same frame as Envia_Data_Hora_.
                 byte TAM = 0x08;
                 byte CON = 0x80;
-                byte syb1 = Dec_Byte_(DateTime.Now.Second);
-                byte syb2 = Dec_Byte_(DateTime.Now.Minute);
-                byte syb3 = Dec_Byte_(DateTime.Now.Hour);
-                byte syb4 = Dec_Byte_(DateTime.Now.Day);
-                byte syb5 = Dec_Byte_(Convert.ToInt32(DateTime.Now.DayOfWeek));
-                byte syb6 = Dec_Byte_(DateTime.Now.Month);
-                byte syb7 = Dec_Byte_(Convert.ToInt32(DateTime.Now.Year.ToString().Substring(2, 2)));
-                byte CKS = (byte)(TAM ^ CON ^ syb7 ^ syb6 ^ syb4 ^ syb5 ^ syb3 ^ syb2 ^ syb1 ^ 0xFF);
+                byte segundo = Dec_Byte_(DateTime.Now.Second);
+                byte minuto = Dec_Byte_(DateTime.Now.Minute);
+                byte hora = Dec_Byte_(DateTime.Now.Hour);
+                byte dia = Dec_Byte_(DateTime.Now.Day);
+                byte dia_semana = Dec_Byte_(Convert.ToInt32(DateTime.Now.DayOfWeek));
+                byte mes = Dec_Byte_(DateTime.Now.Month);
+                byte ano = Dec_Byte_(Convert.ToInt32(DateTime.Now.Year.ToString().Substring(2, 2)));
+                byte CKS = (byte)(TAM ^ CON ^ ano ^ mes ^ dia ^ dia_semana ^ hora ^ minuto ^ segundo ^ 0xFF);
 
-                comando_ = new byte[] { TAM, CON, syb7, syb6, syb4, syb5, syb3, syb2, syb1, CKS };
+                comando_ = new byte[] { TAM, CON, ano, mes, dia, dia_semana, hora, minuto, segundo, CKS };
                 
             }
 
@@ -599,24 +599,24 @@ namespace TCP_CALLAZO
                 // and CON. Its two bytes are then part of the XOR check. It must therefore be
                 // computed before CKS, or the check byte would not cover them.
                 byte[] retorno_ = new byte[] { };
-                byte syb1 = Dec_Byte_(DateTime.Now.Second);
-                byte syb2 = Dec_Byte_(DateTime.Now.Minute);
-                byte syb3 = Dec_Byte_(DateTime.Now.Hour);
-                byte syb4 = Dec_Byte_(DateTime.Now.Day);
-                byte syb5 = Dec_Byte_(Convert.ToInt32(DateTime.Now.DayOfWeek));
-                byte syb6 = Dec_Byte_(DateTime.Now.Month);
-                byte syb7 = Dec_Byte_(Convert.ToInt32(DateTime.Now.Year.ToString().Substring(2, 2)));
+                byte segundo = Dec_Byte_(DateTime.Now.Second);
+                byte minuto = Dec_Byte_(DateTime.Now.Minute);
+                byte hora = Dec_Byte_(DateTime.Now.Hour);
+                byte dia = Dec_Byte_(DateTime.Now.Day);
+                byte dia_semana = Dec_Byte_(Convert.ToInt32(DateTime.Now.DayOfWeek));
+                byte mes = Dec_Byte_(DateTime.Now.Month);
+                byte ano = Dec_Byte_(Convert.ToInt32(DateTime.Now.Year.ToString().Substring(2, 2)));
 
                 byte TAM = 0x0B;
                 byte CON = 0xE7;
                 byte padding = 0x07;
                 byte CON4 = 0x18;
-                byte CON5 = syb7;
-                byte CON6 = syb6;
-                byte DIA = syb4;
-                byte HORA = syb3;
-                byte MINUTO = syb2;
-                byte SEGUNDOS = syb1;
+                byte CON5 = ano;
+                byte CON6 = mes;
+                byte DIA = dia;
+                byte HORA = hora;
+                byte MINUTO = minuto;
+                byte SEGUNDOS = segundo;
 
 
                 // This array only feeds the CRC. It is replaced below by the full frame.
