@@ -35,7 +35,7 @@ public class DRALELIN_100_Bus
         public permissoes_[] P_PART_;       
         public permissoes_[] P_ANLR;
 
-        public PGM_s_ PMG_2;
+        public PGM_s_ PGM_2;
         public permissoes_ P_PGM_2;
 
         public byte Panico;

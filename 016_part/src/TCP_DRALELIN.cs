@@ -467,14 +467,14 @@ internal static partial class TCP_DRALELIN
                     parametros.PGM_status_PGM6 = dralelin_resposta.PGM.bit5;
                     parametros.PGM_status_PGM7 = dralelin_resposta.PGM.bit6;
                     parametros.PGM_status_PGM8 = dralelin_resposta.PGM.bit7;
-                    parametros.PGM_status_PGM9 = dralelin_resposta.PMG_2.bit0;
-                    parametros.PGM_status_PGM10 = dralelin_resposta.PMG_2.bit1;
-                    parametros.PGM_status_PGM11 = dralelin_resposta.PMG_2.bit2;
-                    parametros.PGM_status_PGM12 = dralelin_resposta.PMG_2.bit3;
-                    parametros.PGM_status_PGM13 = dralelin_resposta.PMG_2.bit4;
-                    parametros.PGM_status_PGM14 = dralelin_resposta.PMG_2.bit5;
-                    parametros.PGM_status_PGM15 = dralelin_resposta.PMG_2.bit6;
-                    parametros.PGM_status_PGM16 = dralelin_resposta.PMG_2.bit7;
+                    parametros.PGM_status_PGM9 = dralelin_resposta.PGM_2.bit0;
+                    parametros.PGM_status_PGM10 = dralelin_resposta.PGM_2.bit1;
+                    parametros.PGM_status_PGM11 = dralelin_resposta.PGM_2.bit2;
+                    parametros.PGM_status_PGM12 = dralelin_resposta.PGM_2.bit3;
+                    parametros.PGM_status_PGM13 = dralelin_resposta.PGM_2.bit4;
+                    parametros.PGM_status_PGM14 = dralelin_resposta.PGM_2.bit5;
+                    parametros.PGM_status_PGM15 = dralelin_resposta.PGM_2.bit6;
+                    parametros.PGM_status_PGM16 = dralelin_resposta.PGM_2.bit7;
 
 
 
@@ -725,14 +725,14 @@ internal static partial class TCP_DRALELIN
                     parametros.PGM_status_PGM6 = dralelin_resposta.PGM.bit5;
                     parametros.PGM_status_PGM7 = dralelin_resposta.PGM.bit6;
                     parametros.PGM_status_PGM8 = dralelin_resposta.PGM.bit7;
-                    parametros.PGM_status_PGM9 = dralelin_resposta.PMG_2.bit0;
-                    parametros.PGM_status_PGM10 = dralelin_resposta.PMG_2.bit1;
-                    parametros.PGM_status_PGM11 = dralelin_resposta.PMG_2.bit2;
-                    parametros.PGM_status_PGM12 = dralelin_resposta.PMG_2.bit3;
-                    parametros.PGM_status_PGM13 = dralelin_resposta.PMG_2.bit4;
-                    parametros.PGM_status_PGM14 = dralelin_resposta.PMG_2.bit5;
-                    parametros.PGM_status_PGM15 = dralelin_resposta.PMG_2.bit6;
-                    parametros.PGM_status_PGM16 = dralelin_resposta.PMG_2.bit7;
+                    parametros.PGM_status_PGM9 = dralelin_resposta.PGM_2.bit0;
+                    parametros.PGM_status_PGM10 = dralelin_resposta.PGM_2.bit1;
+                    parametros.PGM_status_PGM11 = dralelin_resposta.PGM_2.bit2;
+                    parametros.PGM_status_PGM12 = dralelin_resposta.PGM_2.bit3;
+                    parametros.PGM_status_PGM13 = dralelin_resposta.PGM_2.bit4;
+                    parametros.PGM_status_PGM14 = dralelin_resposta.PGM_2.bit5;
+                    parametros.PGM_status_PGM15 = dralelin_resposta.PGM_2.bit6;
+                    parametros.PGM_status_PGM16 = dralelin_resposta.PGM_2.bit7;
 
 
 

@@ -278,14 +278,14 @@ internal static partial class TCP_DRALELIN
                     jfl100resp_painel.PGM_status_PGM6 = JFL_100_Resposta.PGM.bit5;
                     jfl100resp_painel.PGM_status_PGM7 = JFL_100_Resposta.PGM.bit6;
                     jfl100resp_painel.PGM_status_PGM8 = JFL_100_Resposta.PGM.bit7;
-                    jfl100resp_painel.PGM_status_PGM9 = JFL_100_Resposta.PMG_2.bit0;
-                    jfl100resp_painel.PGM_status_PGM10 = JFL_100_Resposta.PMG_2.bit1;
-                    jfl100resp_painel.PGM_status_PGM11 = JFL_100_Resposta.PMG_2.bit2;
-                    jfl100resp_painel.PGM_status_PGM12 = JFL_100_Resposta.PMG_2.bit3;
-                    jfl100resp_painel.PGM_status_PGM13 = JFL_100_Resposta.PMG_2.bit4;
-                    jfl100resp_painel.PGM_status_PGM14 = JFL_100_Resposta.PMG_2.bit5;
-                    jfl100resp_painel.PGM_status_PGM15 = JFL_100_Resposta.PMG_2.bit6;
-                    jfl100resp_painel.PGM_status_PGM16 = JFL_100_Resposta.PMG_2.bit7;
+                    jfl100resp_painel.PGM_status_PGM9 = JFL_100_Resposta.PGM_2.bit0;
+                    jfl100resp_painel.PGM_status_PGM10 = JFL_100_Resposta.PGM_2.bit1;
+                    jfl100resp_painel.PGM_status_PGM11 = JFL_100_Resposta.PGM_2.bit2;
+                    jfl100resp_painel.PGM_status_PGM12 = JFL_100_Resposta.PGM_2.bit3;
+                    jfl100resp_painel.PGM_status_PGM13 = JFL_100_Resposta.PGM_2.bit4;
+                    jfl100resp_painel.PGM_status_PGM14 = JFL_100_Resposta.PGM_2.bit5;
+                    jfl100resp_painel.PGM_status_PGM15 = JFL_100_Resposta.PGM_2.bit6;
+                    jfl100resp_painel.PGM_status_PGM16 = JFL_100_Resposta.PGM_2.bit7;
                     for (int i = 1; i <= 16; i++)
                     {
                         if (JFL_100_Resposta.PART_[i] > 0)
@@ -438,14 +438,14 @@ internal static partial class TCP_DRALELIN
                     jfl100resp_painel.PGM_status_PGM6 = JFL_100_Resposta.PGM.bit5;
                     jfl100resp_painel.PGM_status_PGM7 = JFL_100_Resposta.PGM.bit6;
                     jfl100resp_painel.PGM_status_PGM8 = JFL_100_Resposta.PGM.bit7;
-                    jfl100resp_painel.PGM_status_PGM9 = JFL_100_Resposta.PMG_2.bit0;
-                    jfl100resp_painel.PGM_status_PGM10 = JFL_100_Resposta.PMG_2.bit1;
-                    jfl100resp_painel.PGM_status_PGM11 = JFL_100_Resposta.PMG_2.bit2;
-                    jfl100resp_painel.PGM_status_PGM12 = JFL_100_Resposta.PMG_2.bit3;
-                    jfl100resp_painel.PGM_status_PGM13 = JFL_100_Resposta.PMG_2.bit4;
-                    jfl100resp_painel.PGM_status_PGM14 = JFL_100_Resposta.PMG_2.bit5;
-                    jfl100resp_painel.PGM_status_PGM15 = JFL_100_Resposta.PMG_2.bit6;
-                    jfl100resp_painel.PGM_status_PGM16 = JFL_100_Resposta.PMG_2.bit7;
+                    jfl100resp_painel.PGM_status_PGM9 = JFL_100_Resposta.PGM_2.bit0;
+                    jfl100resp_painel.PGM_status_PGM10 = JFL_100_Resposta.PGM_2.bit1;
+                    jfl100resp_painel.PGM_status_PGM11 = JFL_100_Resposta.PGM_2.bit2;
+                    jfl100resp_painel.PGM_status_PGM12 = JFL_100_Resposta.PGM_2.bit3;
+                    jfl100resp_painel.PGM_status_PGM13 = JFL_100_Resposta.PGM_2.bit4;
+                    jfl100resp_painel.PGM_status_PGM14 = JFL_100_Resposta.PGM_2.bit5;
+                    jfl100resp_painel.PGM_status_PGM15 = JFL_100_Resposta.PGM_2.bit6;
+                    jfl100resp_painel.PGM_status_PGM16 = JFL_100_Resposta.PGM_2.bit7;
                     for (int i = 1; i <= 16; i++)
                     {
                         if (JFL_100_Resposta.PART_[i] > 0)
@@ -577,14 +577,14 @@ internal static partial class TCP_DRALELIN
                     jfl100resp_painel.PGM_status_PGM6 = JFL_100_Resposta.PGM.bit5;
                     jfl100resp_painel.PGM_status_PGM7 = JFL_100_Resposta.PGM.bit6;
                     jfl100resp_painel.PGM_status_PGM8 = JFL_100_Resposta.PGM.bit7;
-                    jfl100resp_painel.PGM_status_PGM9 = JFL_100_Resposta.PMG_2.bit0;
-                    jfl100resp_painel.PGM_status_PGM10 = JFL_100_Resposta.PMG_2.bit1;
-                    jfl100resp_painel.PGM_status_PGM11 = JFL_100_Resposta.PMG_2.bit2;
-                    jfl100resp_painel.PGM_status_PGM12 = JFL_100_Resposta.PMG_2.bit3;
-                    jfl100resp_painel.PGM_status_PGM13 = JFL_100_Resposta.PMG_2.bit4;
-                    jfl100resp_painel.PGM_status_PGM14 = JFL_100_Resposta.PMG_2.bit5;
-                    jfl100resp_painel.PGM_status_PGM15 = JFL_100_Resposta.PMG_2.bit6;
-                    jfl100resp_painel.PGM_status_PGM16 = JFL_100_Resposta.PMG_2.bit7;
+                    jfl100resp_painel.PGM_status_PGM9 = JFL_100_Resposta.PGM_2.bit0;
+                    jfl100resp_painel.PGM_status_PGM10 = JFL_100_Resposta.PGM_2.bit1;
+                    jfl100resp_painel.PGM_status_PGM11 = JFL_100_Resposta.PGM_2.bit2;
+                    jfl100resp_painel.PGM_status_PGM12 = JFL_100_Resposta.PGM_2.bit3;
+                    jfl100resp_painel.PGM_status_PGM13 = JFL_100_Resposta.PGM_2.bit4;
+                    jfl100resp_painel.PGM_status_PGM14 = JFL_100_Resposta.PGM_2.bit5;
+                    jfl100resp_painel.PGM_status_PGM15 = JFL_100_Resposta.PGM_2.bit6;
+                    jfl100resp_painel.PGM_status_PGM16 = JFL_100_Resposta.PGM_2.bit7;
                     for (int i = 1; i <= 16; i++)
                     {
                         if (JFL_100_Resposta.PART_[i] > 0)
