@@ -1036,8 +1036,8 @@ internal static partial class TCP_DRALELIN
             // or checksum, unlike the bus protocol.
             byte[] ACK_DRALELIN;
             byte solicitacao_ = 0x40;
-            byte data_hore = dralelin_ultra.byte_keep_live(Funcoes_JFL_.keep_jfl_(IDTerminal));
-            ACK_DRALELIN = new byte[2] { solicitacao_, data_hore };
+            byte keep_live = dralelin_ultra.byte_keep_live(Funcoes_JFL_.keep_jfl_(IDTerminal));
+            ACK_DRALELIN = new byte[2] { solicitacao_, keep_live };
 
             TCP_Server.EnviarDatos(IDTerminal, ACK_DRALELIN);
             Console.WriteLine(Console.Title + "> " + EndPointCliente + " -[ " + Funcoes_JFL_.keep_jfl_(IDTerminal) + " ]-[ " + Bytes_To_String(ACK_DRALELIN) + " ]-[ACK]-");
@@ -1073,9 +1073,9 @@ internal static partial class TCP_DRALELIN
             var dralelin_ultra = new DRALELIN_Ultra();
 
             byte solicitacao_ = 0x40;
-            byte data_hore = dralelin_ultra.byte_keep_live(Funcoes_JFL_.keep_jfl_(IDTerminal));
+            byte keep_live = dralelin_ultra.byte_keep_live(Funcoes_JFL_.keep_jfl_(IDTerminal));
 
-            byte[] ACK_DRALELIN = { solicitacao_, data_hore };
+            byte[] ACK_DRALELIN = { solicitacao_, keep_live };
 
             TCP_Server.EnviarDatos(IDTerminal, ACK_DRALELIN);
 

@@ -54,11 +54,11 @@ internal static partial class TCP_DRALELIN
                     {
                         Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + "-[ PAINEL CONECTADO ]-[ " + JFL_100_.MODELO_ + " ]- Modelo Ajustado ! ---");
                         byte ativacao = 0x7B;
-                        byte junior = 0x5;
+                        byte tamanho = 0x5;
                         byte porta_painel = 0x3;
                         byte passo_painel = 0x93;
-                        byte ativacao_tipo_pacote = Convert.ToByte(ativacao ^ junior ^ porta_painel ^ passo_painel ^ 0);
-                        byte[] ativacao_byte = new byte[] { ativacao, junior, porta_painel, passo_painel, ativacao_tipo_pacote };
+                        byte ativacao_tipo_pacote = Convert.ToByte(ativacao ^ tamanho ^ porta_painel ^ passo_painel ^ 0);
+                        byte[] ativacao_byte = new byte[] { ativacao, tamanho, porta_painel, passo_painel, ativacao_tipo_pacote };
                         TCP_Server.EnviarDatos(IDTerminal, ativacao_byte);
                         Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + "-[ SOLICITANDO ESTAUS ]-");
                     }
@@ -160,12 +160,12 @@ internal static partial class TCP_DRALELIN
                 }
                 Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[CONTA: " + JFL_100_evento.Conta + " EVT: " + JFL_100_evento.Evento + " PART: " + JFL_100_evento.Particao + " U/Z: " + JFL_100_evento.us_zn + " SPART: " + JFL_100_evento.Status_particao + " PRBL: " + JFL_100_evento.Status_problema + "]");
                 byte ativacao = 0x7B;
-                byte junior = 0xa;
+                byte tamanho = 0xa;
                 byte porta_painel = Contador_Byte(Convert.ToInt32(_IPEndPoint.Port));
                 byte passo_painel = 0x24;
                 byte comando = 0x01;
-                byte ativacao_tipo_pacote = Convert.ToByte(ativacao ^ junior ^ porta_painel ^ passo_painel ^ comando ^ JFL_100_evento.Contador_A ^ JFL_100_evento.contador_B ^ JFL_100_evento.contador_C ^ JFL_100_evento.contador_D ^ 0);
-                byte[] ativacao_byte = new byte[] { ativacao, junior, porta_painel, passo_painel, comando, JFL_100_evento.Contador_A, JFL_100_evento.contador_B, JFL_100_evento.contador_C, JFL_100_evento.contador_D, ativacao_tipo_pacote };
+                byte ativacao_tipo_pacote = Convert.ToByte(ativacao ^ tamanho ^ porta_painel ^ passo_painel ^ comando ^ JFL_100_evento.Contador_A ^ JFL_100_evento.contador_B ^ JFL_100_evento.contador_C ^ JFL_100_evento.contador_D ^ 0);
+                byte[] ativacao_byte = new byte[] { ativacao, tamanho, porta_painel, passo_painel, comando, JFL_100_evento.Contador_A, JFL_100_evento.contador_B, JFL_100_evento.contador_C, JFL_100_evento.contador_D, ativacao_tipo_pacote };
                 TCP_Server.EnviarDatos(IDTerminal, ativacao_byte);
                 new Task(() => Funcoes_.ultimo_keep_live(IDTerminal, _IPEndPoint)).Start();
                 Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[ " + Bytes_To_String(ativacao_byte) + " ]- VALIDA EVENTO!");
