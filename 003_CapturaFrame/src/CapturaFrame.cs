@@ -27,13 +27,13 @@ namespace CapturaFrame
                 {
                     Graphics graphics = Graphics.FromImage(img);
                     SolidBrush drawBrush = new SolidBrush(Color.Yellow);
-                    SolidBrush notBrush = new SolidBrush(Color.Black);
+                    SolidBrush shadowBrush = new SolidBrush(Color.Black);
                     Font drawFont = new Font(FontFamily.GenericSansSerif, 14, FontStyle.Bold);
                     // Y holds the image height; a 480-pixel-high image puts the caption top at 430.
                     PointF point = ((SizeF)img.Size).ToPointF();
                     // Shadow is drawn first, one pixel right of and below the caption, so the yellow
-                    // text at line 30 paints over it.
-                    graphics.DrawString(legenda, drawFont, notBrush, new PointF(11, point.Y - 49));
+                    // text drawn next paints over it.
+                    graphics.DrawString(legenda, drawFont, shadowBrush, new PointF(11, point.Y - 49));
                     graphics.DrawString(legenda, drawFont, drawBrush, new PointF(10, point.Y - 50));
                 }
                 img.Save(file);
