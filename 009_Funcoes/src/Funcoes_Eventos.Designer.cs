@@ -1415,7 +1415,7 @@ namespace Funcoes
             string[] partes = IDterminal.ToString().Split(new char[] { ':' });
             System.Net.IPAddress endereco = System.Net.IPAddress.Parse(partes[0]);
             int porta = int.Parse(partes[1]);
-            return new System.Net.IPEndPoint(endereco, Convert.ToInt32(porta));
+            return new System.Net.IPEndPoint(endereco, porta);
         }
 
         public void add_evento(Guid IDTerminal, System.Net.EndPoint EndPointTerminal, string conta, string evento, string particao_, string validador, string decodificadora, string linha, string Contador)

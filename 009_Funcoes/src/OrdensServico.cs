@@ -264,7 +264,7 @@ namespace Funcoes
         {
             _banco_dados mybanco = new _banco_dados();
 
-            MySql.Data.MySqlClient.MySqlDataReader ds_exec = mybanco.ExecuteDR("UPDATE clientes SET  manutencao = 1 WHERE id = " + Convert.ToInt32(id_cliente));
+            MySql.Data.MySqlClient.MySqlDataReader ds_exec = mybanco.ExecuteDR("UPDATE clientes SET  manutencao = 1 WHERE id = " + id_cliente);
             try
             {
                 ds_exec.Close();

@@ -440,11 +440,11 @@ namespace RalvaVio
 
                         // Type 0 matches and does nothing, and it also skips the type 1 check.
                         // Types 2 and up are checked on their own.
-                        if ((int)dr["tipo"] == (int)0)
+                        if ((int)dr["tipo"] == 0)
                         {
                         }
                         //Receptor PPA
-                        else if ((int)dr["tipo"] == (int)1)
+                        else if ((int)dr["tipo"] == 1)
                         {
                             Log((String)dr["descricao"] + " - " + dr["status"].ToString());
                             // All TCP receivers bind to the same configured server IP; only the
@@ -463,7 +463,7 @@ namespace RalvaVio
                             tarefa_1.Start();
                         }
                         // Receptor Jofel
-                        if ((int)dr["tipo"] == (int)2)
+                        if ((int)dr["tipo"] == 2)
                         {
                             Log((String)dr["descricao"] + " - " + dr["status"].ToString());
                             String ip = parametros.IP_SERVER_GPRS_ETH;
@@ -477,7 +477,7 @@ namespace RalvaVio
                             tarefa_2.Start();
                         }
                         //Receptor Callazo
-                        if ((int)dr["tipo"] == (int)3)
+                        if ((int)dr["tipo"] == 3)
                         {
                             Log((String)dr["descricao"] + " - " + dr["status"].ToString());
                             String ip = parametros.IP_SERVER_GPRS_ETH;
@@ -491,7 +491,7 @@ namespace RalvaVio
                             tarefa_3.Start();
                         }
                         // Receptor ISECNet
-                        if ((int)dr["tipo"] == (int)4)
+                        if ((int)dr["tipo"] == 4)
                         {
                             Log((String)dr["descricao"] + " - " + dr["status"].ToString());
                             String ip = parametros.IP_SERVER_GPRS_ETH;
@@ -505,7 +505,7 @@ namespace RalvaVio
                             tarefa_5.Start();
                         }
                         // Receptor ViaWeb
-                        if ((int)dr["tipo"] == (int)5)
+                        if ((int)dr["tipo"] == 5)
                         {
                             Log((String)dr["descricao"] + " - " + dr["status"].ToString());
                             String ip = parametros.IP_SERVER_GPRS_ETH;
@@ -519,7 +519,7 @@ namespace RalvaVio
                             tarefa_6.Start();
                         }
                         // Receptor Video Device Gateway
-                        if ((int)dr["tipo"] == (int)6)
+                        if ((int)dr["tipo"] == 6)
                         {
                             Log((String)dr["descricao"] + " - " + dr["status"].ToString());
                             String ip = parametros.IP_SERVER_GPRS_ETH;
@@ -533,7 +533,7 @@ namespace RalvaVio
                             tarefa_7.Start();
                         }
                         // Decodificadoras PortCOMM
-                        if ((int)dr["tipo"] == (int)12)
+                        if ((int)dr["tipo"] == 12)
                         {
                             Log((String)dr["descricao"] + " - " + dr["status"].ToString());
 

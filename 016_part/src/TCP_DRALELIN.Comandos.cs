@@ -523,7 +523,7 @@ static partial class TCP_DRALELIN
 
     private static void resposta_comando(string dados)
     {
-        Task novatask = new Task(() => { resposta_comando_(((string)dados)); });
+        Task novatask = new Task(() => { resposta_comando_(dados); });
         novatask.Start();
     }
 
@@ -977,7 +977,7 @@ static partial class TCP_DRALELIN
         IPAddress ip = IPAddress.Parse(ipep[0]);
         int port = int.Parse(ipep[1]);
 
-        return new IPEndPoint(ip, Convert.ToInt32(port));
+        return new IPEndPoint(ip, port);
     }
 
     /// <summary>

@@ -37,7 +37,7 @@ internal static partial class TCP_DRALELIN
                         Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[NS: " + JFL_100_.NS_ + "]- OK ");
                         byte JFL_100_header_posicao_0 = 123;
                         byte JFL_100_header_tipo_pacote = 0x7;
-                        byte JFL_100_header_porta = Contador_Byte(Convert.ToInt32(_IPEndPoint.Port));
+                        byte JFL_100_header_porta = Contador_Byte(_IPEndPoint.Port);
                         byte JFL_100_header_comando = 0x21;
                         byte acesso = 0x1;
                         byte modelo = 0x1;
@@ -89,7 +89,7 @@ internal static partial class TCP_DRALELIN
                         Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[NS: " + JFL_100_modulo.NS_ + "]- OK ");
                         byte JFL_100_header_posicao_0 = 123;
                         byte JFL_100_header_tipo_pacote = 0x7;
-                        byte JFL_100_header_porta = Contador_Byte(Convert.ToInt32(_IPEndPoint.Port));
+                        byte JFL_100_header_porta = Contador_Byte(_IPEndPoint.Port);
                         byte JFL_100_header_comando = 0x2A;
                         byte acesso = 0x1;
                         byte modelo = 0x1;
@@ -161,7 +161,7 @@ internal static partial class TCP_DRALELIN
                 Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[CONTA: " + JFL_100_evento.Conta + " EVT: " + JFL_100_evento.Evento + " PART: " + JFL_100_evento.Particao + " U/Z: " + JFL_100_evento.us_zn + " SPART: " + JFL_100_evento.Status_particao + " PRBL: " + JFL_100_evento.Status_problema + "]");
                 byte ativacao = 0x7B;
                 byte tamanho = 0xa;
-                byte porta_painel = Contador_Byte(Convert.ToInt32(_IPEndPoint.Port));
+                byte porta_painel = Contador_Byte(_IPEndPoint.Port);
                 byte passo_painel = 0x24;
                 byte comando = 0x01;
                 byte ativacao_tipo_pacote = Convert.ToByte(ativacao ^ tamanho ^ porta_painel ^ passo_painel ^ comando ^ JFL_100_evento.Contador_A ^ JFL_100_evento.contador_B ^ JFL_100_evento.contador_C ^ JFL_100_evento.contador_D ^ 0);
@@ -174,7 +174,7 @@ internal static partial class TCP_DRALELIN
             {
                 byte JFL_100_header_posicao_0 = 123;
                 byte JFL_100_header_tipo_pacote = 0x6;
-                byte JFL_100_header_porta = Contador_Byte(Convert.ToInt32(_IPEndPoint.Port));
+                byte JFL_100_header_porta = Contador_Byte(_IPEndPoint.Port);
                 byte JFL_100_header_comando = 0x40;
                 byte JFL_100_header_posicao_4 = jfl100.byte_keep_live(Funcoes_JFL_.keep_jfl_(IDTerminal));
                 byte JFL_100_header_posicao_9 = Convert.ToByte(JFL_100_header_posicao_0 ^ JFL_100_header_tipo_pacote ^ JFL_100_header_porta ^ JFL_100_header_comando ^ JFL_100_header_posicao_4 ^ 0);

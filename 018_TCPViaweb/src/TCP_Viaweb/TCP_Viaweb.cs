@@ -711,8 +711,8 @@ namespace TCP_Viaweb
 
             IPAddress ipAddressLocal = IPAddress.Parse(endpoint_[0]);
 
-            int portaLocal = (int)int.Parse(endpoint_[1]);
-            IPEndPoint EndPointLocal = new IPEndPoint(ipAddressLocal, Convert.ToInt32(portaLocal));
+            int portaLocal = int.Parse(endpoint_[1]);
+            IPEndPoint EndPointLocal = new IPEndPoint(ipAddressLocal, portaLocal);
 
             return EndPointLocal;
         }
@@ -792,9 +792,9 @@ namespace TCP_Viaweb
 
                                 id_comando = (long)row["id"];
 
-                                if (((long)row["tipo_modulo"] == (long)5
+                                if (((long)row["tipo_modulo"] == 5
                                     && (bool)row["status_comando"] == false
-                                    && CalculaData(DateTime.Now, (DateTime)dataProc) < 120))
+                                    && CalculaData(DateTime.Now, dataProc) < 120))
                                 {
                                     EndPoint EndPointCliente = _myEndePoint((string)row["host_destino"], (long)row["porta_destino"]);
 
@@ -978,8 +978,8 @@ namespace TCP_Viaweb
                                     ComandoIDCliente[(long)row["id"]] = (long)row["id_cliente"];
                                     ComandoISEPCliente[(long)row["id"]] = (string)row["GuidConexao"];
                                 }
-                                else if (((long)row["tipo_modulo"] == (long)5
-                                    && CalculaData(DateTime.Now, (DateTime)dataProc) > 120))
+                                else if (((long)row["tipo_modulo"] == 5
+                                    && CalculaData(DateTime.Now, dataProc) > 120))
                                 {
                                     // Não Deixa enchar o buffer de comandos
                                     limpa_comando_tcp((long)row["id"]);
