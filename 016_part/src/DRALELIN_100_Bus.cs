@@ -666,8 +666,7 @@ public class DRALELIN_100_Bus
     public int hex_to_Dec_(string hex)
     {
         // The "0X" prefix is accepted by Convert.ToInt32 with base 16.
-        int dec = Convert.ToInt32("0X" + hex, 16);
-        return dec;
+        return Convert.ToInt32("0X" + hex, 16);
     }
 
     public DateTime ConverteHora(string dados) { return Convert.ToDateTime(dados.Substring(0, 2) + "/" + dados.Substring(2, 2) + "/" + dados.Substring(4, 2) + " " + dados.Substring(6, 2) + ":" + dados.Substring(8, 2) + ":" + dados.Substring(10, 2)); }

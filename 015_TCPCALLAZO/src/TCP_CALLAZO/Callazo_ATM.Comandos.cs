@@ -16,53 +16,40 @@ namespace TCP_CALLAZO
             // Every frame ends with a check byte: the XOR of all earlier bytes, inverted with
             // 0xFF. Here 0x01 ^ 0xC0 = 0xC1, and 0xC1 ^ 0xFF = 0x3E. XOR-ing a whole valid frame,
             // check byte included, therefore always gives 0xFF.
-            byte[] retorno = new byte[] {0x01,0xC0,0x3E} ;
-            
-            return retorno;
+            return new byte[] {0x01,0xC0,0x3E};
         }
         public byte[] Solicita_modelo()
         {
             // Same layout as the version request: 0x01 ^ 0xC2 = 0xC3, inverted gives 0x3C.
-            byte[] retorno = new byte[] { 0x01, 0xC2, 0x3C };
-            return retorno;
+            return new byte[] { 0x01, 0xC2, 0x3C };
         }
         public byte[] Solicita_MAC()
         {
             // 0x01 ^ 0xC4 = 0xC5, inverted gives 0x3A. Changing the command byte means recomputing
             // the last byte the same way.
-            byte[] retorno = new byte[] { 0x01, 0xC4, 0x3A };
-
-            return retorno;
+            return new byte[] { 0x01, 0xC4, 0x3A };
         }
         public byte[] Solicita_IMEI()
         {
             // 0x01 ^ 0xC5 = 0xC4, inverted gives 0x3B.
-            byte[] retorno = new byte[] { 0x01, 0xC5, 0x3B};
-
-            return retorno;
+            return new byte[] { 0x01, 0xC5, 0x3B};
         }
         public byte[] Solicita_Nivel_Sinal()
         {
             // 0x01 ^ 0xD1 = 0xD0, inverted gives 0x2F.
-            byte[] retorno = new byte[] { 0x01, 0xD1, 0x2F };
-
-            return retorno;
+            return new byte[] { 0x01, 0xD1, 0x2F };
         }
         public byte[] Solicita_GPRS_Presente()
         {
             // 0x01 ^ 0xD3 = 0xD2, inverted gives 0x2D.
-            byte[] retorno = new byte[] { 0x01, 0xD3, 0x2D };
-
-            return retorno;
+            return new byte[] { 0x01, 0xD3, 0x2D };
         }
 
         public byte[] Solicita_Data_Hora()
         {
             // The clock is read with command 0x80, the same command byte that sets it, but with no
             // data bytes: 0x01 ^ 0x80 = 0x81, inverted gives 0x7E.
-            byte[] retorno = new byte[] { 0x01,0x80,0x7E };
-
-            return retorno;
+            return new byte[] { 0x01,0x80,0x7E };
         }
         /// <summary>
         /// Builds a clock-setting frame from the local time at the moment of the call. It has ten

@@ -568,8 +568,7 @@ namespace TCP_CALLAZO
             // added here is harmless; it also means a caller's string that already starts with
             // "0x" would gain a second prefix and throw FormatException. Empty input leaves just
             // "0X", which also throws. Example: "1F" becomes "0X1F" and returns 31.
-            int value = Convert.ToInt32("0X" + hex, 16);
-            return value;
+            return Convert.ToInt32("0X" + hex, 16);
         }
         private byte BinToHex(string bit_7, string bit_6, string bit_5, string bit_4, string bit_3, string bit_2, string bit_1, string bit_0)
         {
@@ -577,8 +576,7 @@ namespace TCP_CALLAZO
             // so each argument must be "0" or "1" (or empty), and the joined text must fit in a
             // byte. Example: "0","0","0","0","0","1","0","1" joins to "00000101" and returns 5.
             // Any other character throws FormatException.
-            byte hexit = Convert.ToByte(bit_7 + bit_6 + bit_5 + bit_4 + bit_3 + bit_2 + bit_1 + bit_0, 2);
-            return hexit;
+            return Convert.ToByte(bit_7 + bit_6 + bit_5 + bit_4 + bit_3 + bit_2 + bit_1 + bit_0, 2);
         }
         private string hex_binario(string dado)
         {

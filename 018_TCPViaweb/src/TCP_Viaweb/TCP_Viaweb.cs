@@ -712,9 +712,7 @@ namespace TCP_Viaweb
             IPAddress ipAddressLocal = IPAddress.Parse(endpoint_[0]);
 
             int portaLocal = int.Parse(endpoint_[1]);
-            IPEndPoint EndPointLocal = new IPEndPoint(ipAddressLocal, portaLocal);
-
-            return EndPointLocal;
+            return new IPEndPoint(ipAddressLocal, portaLocal);
         }
 
         // Funcoes_
