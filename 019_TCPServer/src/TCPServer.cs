@@ -381,9 +381,9 @@ namespace TCPServer
                 // kept. For example, 20000 (0x4E20) becomes 20 4E 00 00.
                 for (int i = 0; i < input.Length; i++)
                 {
-                    inValue[i * BytesPerLong + 3] = (byte)((input[i] >> 24) & 0xff);
-                    inValue[i * BytesPerLong + 2] = (byte)((input[i] >> 16) & 0xff);
-                    inValue[i * BytesPerLong + 1] = (byte)((input[i] >> 8) & 0xff);
+                    inValue[i * BytesPerLong + 3] = (byte)((input[i] >> 3 * BitsPerByte) & 0xff);
+                    inValue[i * BytesPerLong + 2] = (byte)((input[i] >> 2 * BitsPerByte) & 0xff);
+                    inValue[i * BytesPerLong + 1] = (byte)((input[i] >> BitsPerByte) & 0xff);
                     inValue[i * BytesPerLong + 0] = (byte)((input[i] >> 0) & 0xff);
                 }
 
