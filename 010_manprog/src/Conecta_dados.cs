@@ -128,7 +128,6 @@ public class Conecta_dados: IDisposable
 		{
 			throw;
 		}
-		return ds;
 	}
 
 	/// <summary>
