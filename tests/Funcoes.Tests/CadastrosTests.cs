@@ -33,6 +33,7 @@ namespace Funcoes.Tests
             int id = os.tem_os(1005);
             Assert.True(id > 0);
             Assert.Equal("Rua A", Banco.Valor("SELECT endereco FROM ordens_servico WHERE id=@p0 AND id_cliente=1005 AND conta='1005' AND finalizada=0 AND descricao_chamado='Falha de AC'", id));
+            Assert.Equal("Centro/Recife", Banco.Valor("SELECT CONCAT(bairro, '/', cidade) FROM ordens_servico WHERE id=@p0", id));
             Assert.Equal(1, Banco.Valor("SELECT manutencao FROM clientes WHERE id=1005"));
 
             os.altera_os(id, "Bateria baixa", false);
