@@ -37,9 +37,15 @@ namespace TCP_CALLAZO.Tests
             Assert.Equal(0x09, C.Dec_Byte_(9));
             Assert.Equal(0, C.Dec_Byte_(100));
             // Year 26, month 12, day 14, weekday, 16:18:35: each byte's hex text is the number.
-            var d = C.DATA_HORA(new byte[] { 0x08, 0x80, 0x26, 0x12, 0x14, 0x01, 0x16, 0x18, 0x35, 0x6D });
+            var pacote = new byte[] { 0x08, 0x80, 0x26, 0x12, 0x14, 0x01, 0x16, 0x18, 0x35, 0x6D };
+            var d = C.DATA_HORA(pacote);
             Assert.Equal("14/12/26 16:18:35", d.DATA_ + " " + d.HORA_);
             Assert.Equal(new DateTime(2026, 12, 14, 16, 18, 35), d.DATA_TIME);
+            // The panel's order holds on a host whose culture puts the month first.
+            var cultura = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+            try { Assert.Equal(new DateTime(2026, 12, 14, 16, 18, 35), C.DATA_HORA(pacote).DATA_TIME); }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = cultura; }
         }
 
         [Fact]

@@ -189,10 +189,9 @@ namespace TCP_CALLAZO
             };
             // The bytes are read as packed decimal digits: the hex text of each byte is used as
             // two digits, so 0x25 gives "25", not 37. The order is pacote_[4]/[3]/[2], then
-            // pacote_[6]:[7]:[8]; pacote_[5] is skipped. ToDate parses the text with the current
-            // culture, so which of the first two fields is the day depends on the machine
-            // settings. Text that is not a valid date throws.
-            e_.DATA_TIME = Microsoft.VisualBasic.CompilerServices.Conversions.ToDate(formata_zero(Microsoft.VisualBasic.Conversion.Hex(pacote_[4])) + "/" + formata_zero(Microsoft.VisualBasic.Conversion.Hex(pacote_[3])) + "/" + formata_zero(Microsoft.VisualBasic.Conversion.Hex(pacote_[2])) + " " + formata_zero(Microsoft.VisualBasic.Conversion.Hex(pacote_[6])) + ":" + formata_zero(Microsoft.VisualBasic.Conversion.Hex(pacote_[7])) + ":" + formata_zero(Microsoft.VisualBasic.Conversion.Hex(pacote_[8])));
+            // pacote_[6]:[7]:[8]; pacote_[5] is skipped. The text is parsed as day/month/year
+            // whatever the machine's culture. Text that is not a valid date throws.
+            e_.DATA_TIME = DateTime.ParseExact(formata_zero(Microsoft.VisualBasic.Conversion.Hex(pacote_[4])) + "/" + formata_zero(Microsoft.VisualBasic.Conversion.Hex(pacote_[3])) + "/" + formata_zero(Microsoft.VisualBasic.Conversion.Hex(pacote_[2])) + " " + formata_zero(Microsoft.VisualBasic.Conversion.Hex(pacote_[6])) + ":" + formata_zero(Microsoft.VisualBasic.Conversion.Hex(pacote_[7])) + ":" + formata_zero(Microsoft.VisualBasic.Conversion.Hex(pacote_[8])), "dd/MM/yy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
             // Built from the same bytes and in the same order as DATA_TIME, so the text and the
             // DateTime must be changed together.
             e_.DATA_ = formata_zero(Microsoft.VisualBasic.Conversion.Hex(pacote_[4])) + "/" + formata_zero(Microsoft.VisualBasic.Conversion.Hex(pacote_[3])) + "/" + formata_zero(Microsoft.VisualBasic.Conversion.Hex(pacote_[2]));
