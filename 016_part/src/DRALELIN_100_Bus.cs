@@ -669,7 +669,7 @@ public class DRALELIN_100_Bus
         return Convert.ToInt32("0X" + hex, 16);
     }
 
-    public DateTime ConverteHora(string dados) { return Convert.ToDateTime(dados.Substring(0, 2) + "/" + dados.Substring(2, 2) + "/" + dados.Substring(4, 2) + " " + dados.Substring(6, 2) + ":" + dados.Substring(8, 2) + ":" + dados.Substring(10, 2)); }
+    public DateTime ConverteHora(string dados) { return DateTime.ParseExact(dados.Substring(0, 2) + "/" + dados.Substring(2, 2) + "/" + dados.Substring(4, 2) + " " + dados.Substring(6, 2) + ":" + dados.Substring(8, 2) + ":" + dados.Substring(10, 2), "dd/MM/yy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture); }
 
     private permissoes_ binario_to_permissoes(string binario) { return new permissoes_(){bit7 = Convert.ToInt32(binario.Substring(0, 1)), bit6 = Convert.ToInt32(binario.Substring(1, 1)), bit5 = Convert.ToInt32(binario.Substring(2, 1)), bit4 = Convert.ToInt32(binario.Substring(3, 1)), bit3 = Convert.ToInt32(binario.Substring(4, 1)), bit2 = Convert.ToInt32(binario.Substring(5, 1)), bit1 = Convert.ToInt32(binario.Substring(6, 1)), bit0 = Convert.ToInt32(binario.Substring(7, 1)) }; }
     private PGM_s_ binario_to_pgm(string binario) { return new PGM_s_() { bit7 = Convert.ToInt32(binario.Substring(0, 1)), bit6 = Convert.ToInt32(binario.Substring(1, 1)), bit5 = Convert.ToInt32(binario.Substring(2, 1)), bit4 = Convert.ToInt32(binario.Substring(3, 1)), bit3 = Convert.ToInt32(binario.Substring(4, 1)), bit2 = Convert.ToInt32(binario.Substring(5, 1)), bit1 = Convert.ToInt32(binario.Substring(6, 1)), bit0 = Convert.ToInt32(binario.Substring(7, 1)) }; }

@@ -218,9 +218,8 @@ public class DRALELIN_M300
 
         // The device sends these bytes as BCD, so the hex text of each byte is its decimal value
         // (0x23 gives "23"). Time is read backwards from byte 18 (hour) to 16 (second), date
-        // forwards from 19 to 21. Parsing uses the current culture, so the day/month order it
-        // expects depends on the machine's regional settings.
-        System.DateTime data_time = Convert.ToDateTime(formata_zero(Conversion.Hex(pacote_[19])) + "/" + formata_zero(Conversion.Hex(pacote_[20])) + "/" + formata_zero(Conversion.Hex(pacote_[21])) + " " + formata_zero(Conversion.Hex(pacote_[18])) + ":" + formata_zero(Conversion.Hex(pacote_[17])) + ":" + formata_zero(Conversion.Hex(pacote_[16])));
+        // forwards from 19 to 21, as day/month/year whatever the machine's regional settings.
+        System.DateTime data_time = DateTime.ParseExact(formata_zero(Conversion.Hex(pacote_[19])) + "/" + formata_zero(Conversion.Hex(pacote_[20])) + "/" + formata_zero(Conversion.Hex(pacote_[21])) + " " + formata_zero(Conversion.Hex(pacote_[18])) + ":" + formata_zero(Conversion.Hex(pacote_[17])) + ":" + formata_zero(Conversion.Hex(pacote_[16])), "dd/MM/yy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 
         ASCII_M300_ETH.DATA_TIME = data_time;
 

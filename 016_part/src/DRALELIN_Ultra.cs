@@ -425,7 +425,7 @@ public class DRALELIN_Ultra
         _Resp_Active_v2.PM4 = PM4_binario_(pacote_[13]);
         _Resp_Active_v2.BAT_Nivel = hex_to_Dec_(Conversion.Hex(pacote_[14])) / 14;
         _Resp_Active_v2.GPRS_SINAL = hex_to_Dec_(Conversion.Hex(pacote_[15]));
-        DateTime DateTime = Convert.ToDateTime(formata_zero(Conversion.Hex(pacote_[19])) + "/" + formata_zero(Conversion.Hex(pacote_[20])) + "/" + formata_zero(Conversion.Hex(pacote_[21])) + " " + formata_zero(Conversion.Hex(pacote_[18])) + ":" + formata_zero(Conversion.Hex(pacote_[17])) + ":" + formata_zero(Conversion.Hex(pacote_[16])));
+        DateTime DateTime = DateTime.ParseExact(formata_zero(Conversion.Hex(pacote_[19])) + "/" + formata_zero(Conversion.Hex(pacote_[20])) + "/" + formata_zero(Conversion.Hex(pacote_[21])) + " " + formata_zero(Conversion.Hex(pacote_[18])) + ":" + formata_zero(Conversion.Hex(pacote_[17])) + ":" + formata_zero(Conversion.Hex(pacote_[16])), "dd/MM/yy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
         _Resp_Active_v2.DATA_TIME = DateTime;
         _Resp_Active_v2.DATA_ = formata_zero(Conversion.Hex(pacote_[19])) + "/" + formata_zero(Conversion.Hex(pacote_[20])) + "/" + formata_zero(Conversion.Hex(pacote_[21]));
         _Resp_Active_v2.HORA_ = formata_zero(Conversion.Hex(pacote_[18])) + ":" + formata_zero(Conversion.Hex(pacote_[17])) + ":" + formata_zero(Conversion.Hex(pacote_[16]));
@@ -994,7 +994,7 @@ public class DRALELIN_Ultra
 
         _Resp_Active_v3_v4.MODELO = Conversion.Hex(pacote_[1]);
         _Resp_Active_v3_v4.PARTICOES = Conversion.Hex(pacote_[2]);
-        DateTime DateTime = Convert.ToDateTime(formata_zero(Conversion.Hex(pacote_[6])) + "/" + formata_zero(Conversion.Hex(pacote_[7])) + "/" + formata_zero(Conversion.Hex(pacote_[8])) + " " + formata_zero(Conversion.Hex(pacote_[3])) + ":" + formata_zero(Conversion.Hex(pacote_[4])) + ":" + formata_zero(Conversion.Hex(pacote_[5])));
+        DateTime DateTime = DateTime.ParseExact(formata_zero(Conversion.Hex(pacote_[6])) + "/" + formata_zero(Conversion.Hex(pacote_[7])) + "/" + formata_zero(Conversion.Hex(pacote_[8])) + " " + formata_zero(Conversion.Hex(pacote_[3])) + ":" + formata_zero(Conversion.Hex(pacote_[4])) + ":" + formata_zero(Conversion.Hex(pacote_[5])), "dd/MM/yy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
         _Resp_Active_v3_v4.DATA_HORA = DateTime;
         _Resp_Active_v3_v4.Data = formata_zero(Conversion.Hex(pacote_[6])) + "/" + formata_zero(Conversion.Hex(pacote_[7])) + "/" + formata_zero(Conversion.Hex(pacote_[8]));
         _Resp_Active_v3_v4.Hora = formata_zero(Conversion.Hex(pacote_[3])) + ":" + formata_zero(Conversion.Hex(pacote_[4])) + ":" + formata_zero(Conversion.Hex(pacote_[5]));
