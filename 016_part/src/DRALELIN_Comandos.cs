@@ -788,7 +788,7 @@ public class DRALELIN_Comandos
         if (sub_dados[0] == "LOGAR")
         {
             byte h = 123;
-            byte i = 67;
+            byte i = 8;
             byte j = 8;
             byte k = 67;
             byte l = 255;
@@ -1510,7 +1510,7 @@ public class DRALELIN_Comandos
         if (sub_dados[0] == "ANLR_SENHA")
         {
             byte h = 123;
-            byte i = 12;
+            byte i = 11;
             byte j = 1;
             byte k = 55;
             byte l = 7;
@@ -1827,7 +1827,7 @@ public class DRALELIN_Comandos
         {
             byte h = 123;
             byte i = 5;
-            byte j = 8;
+            byte j = 1;
             byte k = 86;
 
             byte s = Convert.ToByte(h ^ i ^ j ^ k ^ 0);

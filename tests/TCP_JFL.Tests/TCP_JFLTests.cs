@@ -301,6 +301,22 @@ namespace TCP_JFL.Tests
             Assert.Equal(new byte[] { 0xB3, 0x36, 0x18, 0, 0, 0, 0 }, tela_3x.Take(7));
             Assert.Equal(0, Xor(tela_3x));
             Assert.Empty(comandos.processa_3_x("DESCONHECIDO"));
+            // 5.x frames carry their whole length in byte 1; the M300+ frames carry 1 in byte 2.
+            foreach (var frame in new[] { comandos.processa_5_x("LOGAR"), comandos.processa_5_x("ANLR_SENHA,1,0,1234") })
+                Assert.Equal(frame.Length, frame[1]);
+            Assert.Equal(new byte[] { 1, 1 }, new[] { comandos.processa_m300_mais("TELA")[2], comandos.processa_m300_mais("TELA1")[2] });
+        }
+
+        [Fact]
+        public void Data_do_painel_M300_lida_dia_mes_ano_em_qualquer_cultura()
+        {
+            // Seconds, minutes, hour at bytes 16-18, day, month, year at 19-21 (BCD): 14/12/26 16:30:00.
+            var f = new byte[24];
+            new byte[] { 0x00, 0x30, 0x16, 0x14, 0x12, 0x26 }.CopyTo(f, 16);
+            var cultura = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+            try { Assert.Equal(new DateTime(2026, 12, 14, 16, 30, 0), new DRALELIN_M300().Trata_Resp_M300(f).DATA_TIME); }
+            finally { Thread.CurrentThread.CurrentCulture = cultura; }
         }
     }
 }
