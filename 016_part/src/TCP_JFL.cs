@@ -226,7 +226,7 @@ internal static partial class TCP_DRALELIN
             else if (JFL_100_header.comando_ == "4D" | JFL_100_header.comando_ == "55" | JFL_100_header.comando_ == "56" | JFL_100_header.comando_ == "52" | JFL_100_header.comando_ == "4E" | JFL_100_header.comando_ == "4F")
             {
                 Funcoes_comum._Dados_Socket_ D_socket = Funcoes_.Dados_Socket_cliente(IDTerminal);
-                if (D_socket.modelo_ == "A4" | D_socket.modelo_ == "A0" | D_socket.modelo_ == "A1" | D_socket.modelo_ == "A2" | D_socket.modelo_ == "A3" | D_socket.modelo_ == "A4" | D_socket.modelo_ == "A5")
+                if (D_socket.modelo_ == "A4" | D_socket.modelo_ == "A0" | D_socket.modelo_ == "A1" | D_socket.modelo_ == "A2" | D_socket.modelo_ == "A3" | D_socket.modelo_ == "A4" | D_socket.modelo_ == "A5" | D_socket.modelo_ == "A6")
                 {
                     DRALELIN_100_Bus.resposta_ JFL_100_Resposta = jfl100.trata_resposta_comando(t);
                     Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[ STATUS DO PAINEL RECEBIDO ]-");
@@ -326,14 +326,14 @@ internal static partial class TCP_DRALELIN
                     int y = 1;
                     for (int i = 1; i <= 13; i++)
                     {
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit0 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit1 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit2 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit3 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit4 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit5 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit6 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit7 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit0 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit1 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit2 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit3 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit4 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit5 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit6 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit7 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
                     }
                     Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[ STATUS ZONA ][ ATAUALIZADO ]-");
                     new Task(() => Funcoes_Eventos_.MonitorarPainel(D_socket.id_cliente, jfl100resp_painel)).Start();
@@ -486,14 +486,14 @@ internal static partial class TCP_DRALELIN
                     int y = 1;
                     for (int i = 1; i <= 13; i++)
                     {
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit0 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit1 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit2 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit3 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit4 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit5 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit6 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit7 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit0 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit1 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit2 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit3 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit4 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit5 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit6 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit7 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
                     }
                     Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[ STATUS ZONA ][ ATAUALIZADO ]-");
                     Funcoes_Eventos_.MonitorarPainel(D_socket.id_cliente, jfl100resp_painel);
@@ -625,14 +625,14 @@ internal static partial class TCP_DRALELIN
                     int y = 1;
                     for (int i = 1; i <= 13; i++)
                     {
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit0 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit1 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit2 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit3 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit4 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit5 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit6 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
-                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[1].bit7 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit0 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit1 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit2 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit3 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit4 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit5 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit6 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
+                        jfl100resp_painel.SQL_Complementar = jfl100resp_painel.SQL_Complementar + " Update zonas set permissao_anula=" + JFL_100_Resposta.P_ANLR[i].bit7 + " where (id_cliente=" + D_socket.id_cliente + ")  and (zona=" + y + ");"; y = 1 + y;
                     }
                     Console.WriteLine(Console.Title + "> " + EndPointCliente.ToString() + " -[ STATUS ZONA ][ ATAUALIZADO ]-");
                     new Task(() => Funcoes_Eventos_.MonitorarPainel(D_socket.id_cliente, jfl100resp_painel)).Start();
