@@ -8,8 +8,8 @@ namespace auto_analise.Tests
         [Fact]
         public void Abre_ou_atualiza_e_bloqueia_a_OS_de_quem_teve_disparos_falsos()
         {
-            // The window is now plus periodo_horas_disparos hours, so the configured value is negative.
-            Configura("periodo_horas_disparos=-24, numero_disparos=2, ordem_servico_disparo_falso='Disparos falsos:[setor]'");
+            // The window is the last periodo_horas_disparos hours.
+            Configura("periodo_horas_disparos=24, numero_disparos=2, ordem_servico_disparo_falso='Disparos falsos:[setor]'");
             Sql("DELETE FROM ordens_servico WHERE id_cliente IN (2001,2002,2003); DELETE FROM eventos_chegada WHERE conta IN ('2001','2002','2003');" +
                 "DELETE FROM clientes WHERE id IN (2001,2002,2003); DELETE FROM zonas WHERE id_cliente IN (2001,2002,2003); DELETE FROM ocorrencias WHERE id IN (2001,2002,2003,2004); DELETE FROM tipo_zona WHERE id=2001;" +
                 "INSERT INTO clientes (id, conta, nome_fantazia, ativo) VALUES (2001,'2001','Loja 2001',1),(2002,'2002','Loja 2002',1),(2003,'2003','Loja 2003',1);" +

@@ -150,10 +150,8 @@ namespace auto_analise
 
         public static void analisar()
         {
-            // The start is now plus the configured hours, so the window reaches back in time only
-            // when that value is negative; a positive value puts the start after now and BETWEEN
-            // then matches no rows.
-            DateTime data_ini = System.DateTime.Now.AddHours(configs_.configuracoes().periodo_horas_disparos); 
+            // The window is the last periodo_horas_disparos hours, up to now.
+            DateTime data_ini = System.DateTime.Now.AddHours(-configs_.configuracoes().periodo_horas_disparos); 
             DateTime data_fin = System.DateTime.Now;
             //
             string data_inicial = data_ini.ToString("yyyy-MM-dd HH:mm:ss");
@@ -231,7 +229,7 @@ namespace auto_analise
         /// </summary>
         public static void auto_analize()
         {
-            DateTime data_ini = System.DateTime.Now.AddHours(configs_.configuracoes().periodo_horas_disparos);
+            DateTime data_ini = System.DateTime.Now.AddHours(-configs_.configuracoes().periodo_horas_disparos);
             DateTime data_fin = System.DateTime.Now;
             string data_inicial = data_ini.ToString("yyyy-MM-dd HH:mm:ss");
             string data_final = data_fin.ToString("yyyy-MM-dd HH:mm:ss");
