@@ -14,7 +14,7 @@ namespace TCPServer
     public class TCPServer
     {
         #region Declarações
-        private static Hashtable Clientes = new Hashtable();
+        private static Hashtable Clientes = Hashtable.Synchronized(new Hashtable());
         private static PerformanceCounter _inMessages;
         private static PerformanceCounter _inBytes;
         private static PerformanceCounter _outMessages;
@@ -160,7 +160,9 @@ namespace TCPServer
                     if (readCount > 0)
                     {
                         // Dados_ is reused for every read, so a handler must copy what it keeps
-                        // before returning.
+                        // before returning. The bytes past this read are zeroed, so none of an
+                        // earlier read shows through.
+                        Array.Clear(Dados_, readCount, Dados_.Length - readCount);
                         DadosRecibidos?.Invoke(IDCliente, EndPointClienteActual, Dados_);
                         _inMessages?.Increment();
                         _inBytes?.IncrementBy(readCount);

@@ -36,6 +36,10 @@ namespace TCPServer.Tests
                 int lidos = stream.Read(resposta, 0, resposta.Length);
                 Assert.Equal("PAINEL-1", recebido);
                 Assert.Equal("ACK:PAINEL-1", Encoding.ASCII.GetString(resposta, 0, lidos));
+                // A shorter packet next: the handler sees none of the earlier one's bytes.
+                stream.Write(pacote, 0, 3);
+                lidos = stream.Read(resposta, 0, resposta.Length);
+                Assert.Equal("ACK:PAI", Encoding.ASCII.GetString(resposta, 0, lidos));
             }
         }
 
