@@ -117,7 +117,14 @@ namespace TCP_Viaweb.Tests
             Assert.NotNull(receptor.Aguarda("{\"oper\":[{\"id\":\"p3001\",\"acao\":\"ping\"}]}"));
             receptor.Envia(Evento("ev3002", 0, "VW3001", "3001", "3401", 1, 7));
             Assert.NotNull(receptor.Aguarda("{\"resp\":[{\"id\":\"ev3002\"}]}"));
-            Assert.Equal("1", Db.Aguarda("select count(*) from eventos_chegada where conta='3001' and evento='E130' and particao='1' and validador=3", 1));
+            // an event split over two writes is read whole
+            byte[] partes = System.Text.Encoding.UTF8.GetBytes(Evento("ev3003", 0, "VW3001", "3001", "1130", 1, 4));
+            var socket = ((System.Net.Sockets.TcpClient)typeof(Receptor).GetField("cliente", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(receptor)).GetStream();
+            socket.Write(partes, 0, 40);
+            Thread.Sleep(500);
+            socket.Write(partes, 40, partes.Length - 40);
+            Assert.NotNull(receptor.Aguarda("{\"resp\":[{\"id\":\"ev3003\"}]}"));
+            Assert.Equal("2", Db.Aguarda("select count(*) from eventos_chegada where conta='3001' and evento='E130' and particao='1' and validador in (3, 4)", 2));
             Assert.Equal("1", Db.Aguarda("select count(*) from eventos_chegada where conta='3001' and evento='R401' and validador=7", 1));
             Assert.DoesNotContain("ev3001", receptor.Pendentes);
             Assert.DoesNotContain("p3001", receptor.Pendentes);

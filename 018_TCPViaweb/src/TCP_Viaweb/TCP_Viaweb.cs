@@ -153,7 +153,8 @@ namespace TCP_Viaweb
                                        Encoding.UTF8.GetString(obj.buffer, 0, bytes));
                 try
                 {
-                    if (obj.stream.DataAvailable)
+                    // A message that is still open (more { than }) waits for the rest of it.
+                    if (obj.stream.DataAvailable || obj.data.ToString().Split('{').Length > obj.data.ToString().Split('}').Length)
                     {
                         obj.stream.BeginRead(obj.buffer, 0, obj.buffer.Length, Read, null);
                     }
