@@ -758,7 +758,7 @@ namespace RalvaVio
 
                 // The entry is added after Start. If the process exits very fast, Exited can fire
                 // before the entry exists and no restart happens.
-                Processos.Add(p);
+                lock (Processos) Processos.Add(p);
                 p._Processo.WaitForExit();
             }
             catch (Exception e)
@@ -817,7 +817,6 @@ namespace RalvaVio
                     if (Processos.Exists(x => x.id == p.Id))
                     {
                         Processo _p = Processos.Find(x => x.id == p.Id);
-                        int a = Processos.IndexOf(_p);
                         if (_p.Supervisionvel)
                         {
                             Task tarefa_exit = new Task(() =>
@@ -828,7 +827,7 @@ namespace RalvaVio
                             tarefa_exit.Start();
 
                         }
-                        Processos.RemoveAt(a);
+                        lock (Processos) Processos.Remove(_p);
                         Console.ForegroundColor = ConsoleColor.Yellow;
                         Console.WriteLine(DateTime.Now.ToLongTimeString() + " - " + Console.Title + "\\> " + _p.Nome + ", removido do spool de processos!");
                         Console.ResetColor();
@@ -1046,7 +1045,7 @@ namespace RalvaVio
                 p._Processo.BeginOutputReadLine();
                 p._Processo.BeginErrorReadLine();
 
-                Processos.Add(p);
+                lock (Processos) Processos.Add(p);
             }
             catch (Exception e)
             {
@@ -1073,7 +1072,7 @@ namespace RalvaVio
             p._Processo.StartInfo = startInfo;
             p._Processo.Start();
             p.id = p._Processo.Id;
-            Processos.Add(p);
+            lock (Processos) Processos.Add(p);
         }
 
         /// <summary>
@@ -1117,12 +1116,14 @@ namespace RalvaVio
             }
         }
         /// <summary>
-        /// One-second auto-reset timer. Each call adds the tick handler again before starting.
+        /// One-second auto-reset timer. The tick handler is taken off before it is added, so a
+        /// start after a stop leaves one handler.
         /// </summary>
         public static void novo_timer()
         {
             aTimer.AutoReset = true;
             aTimer.Interval = 1000;
+            aTimer.Elapsed -= new ElapsedEventHandler(tick);
             aTimer.Elapsed += new ElapsedEventHandler(tick);
             aTimer.Start();
         }
@@ -1576,7 +1577,6 @@ namespace RalvaVio
                 else
                 {
                     Console.WriteLine(DateTime.Now.ToLongTimeString() + " - " + Console.Title + "\\> " + p.Nome + " - não responde!");
-                    int a = Processos.IndexOf(p);
                     // Supervised entries are killed by name and then restarted. Unsupervised ones
                     // are only killed and dropped. Killing by name ends every instance with that
                     // name, not just this one.
@@ -1601,6 +1601,8 @@ namespace RalvaVio
                             // exited handle.
                             p._Processo = new Process();
                         }
+                        // The new instance starts with a full ACK, not the one that ran out.
+                        p.ACK = parametros.servicos_tempo_supervisao;
                         Task tarefa2 = new Task(() =>
                         {
                             RestartProcesso(p);
@@ -1618,9 +1620,9 @@ namespace RalvaVio
                         }
                     }
 
-                    // Index taken before the kills. Because the kill also fires proc_Exited, which
-                    // removes by index too, the two removals can race on the list.
-                    Processos.RemoveAt(a);
+                    // Removed by entry, under the lock: the kill also fires proc_Exited, which
+                    // removes it too.
+                    lock (Processos) Processos.Remove(p);
 
                 }
             }

@@ -104,6 +104,19 @@ namespace RalvaVio.Tests
                 Assert.True(Espera(() => Rastreados("TCP_Callazo").Any(p => (int)Campo(p, "id") != antes.Id), 20));
                 Assert.True(Espera(() => Conecta(porta)));
                 Assert.Contains("-R " + porta + " 127.0.0.1 false", ((Process)Campo(Rastreados("TCP_Callazo").Single(), "_Processo")).StartInfo.Arguments);
+
+                // One that hangs (writes nothing until its ACK runs out) is killed and started again with a full ACK.
+                string pasta = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ralvavio_calado")).FullName;
+                File.WriteAllText(Path.Combine(pasta, "calado.exe"), "#!/bin/sh\nexec sleep 60\n");
+                Process.Start("chmod", "+x " + pasta + "/calado.exe").WaitForExit();
+                R.GetField("rootPath").SetValue(null, pasta);
+                Chama("executa_Receptor", "calado", "127.0.0.1", 0, 0);
+                Assert.True(Espera(() => Rastreados("calado").Any()));
+                object calado = Rastreados("calado").Single();
+                calado.GetType().GetField("Supervisao").SetValue(calado, true);
+                Chama("Processa_ACK");
+                Assert.True(Espera(() => Rastreados("calado").Any(p => p != calado), 15));
+                Assert.All(Rastreados("calado").Where(p => p != calado), p => Assert.Equal(20, Campo(p, "ACK")));
             }
             finally { Encerrar(); }
         }
@@ -236,6 +249,13 @@ namespace RalvaVio.Tests
             Assert.False(Timer().Enabled);
             Assert.True((bool)R.GetField("ParandoServidor").GetValue(null));
             Assert.True(Espera(() => Valor("SELECT status FROM servicos WHERE id=7004") == 0));
+            // Started again (tray Iniciar, remote command 3): the timer still ticks once a second.
+            R.GetField("ParandoServidor").SetValue(null, false);
+            JanelaSegura();
+            Chama("novo_timer");
+            Rastrear("contagem");
+            Thread.Sleep(4000);
+            Assert.InRange((int)Campo(Rastreados("contagem").Single(), "ACK"), 54, 59);
             Encerrar();
         }
 
@@ -263,13 +283,13 @@ namespace RalvaVio.Tests
             R.GetField("parametros").SetValue(null, par);
         }
 
-        // Stops the timer (and drops its tick handlers, which novo_timer adds on every call) and every tracked program.
+        // Stops the timer (and drops its tick handler) and every tracked program.
         static void Encerrar()
         {
             var timer = Timer();
             timer.Stop();
             var tick = Delegate.CreateDelegate(typeof(System.Timers.ElapsedEventHandler), R.GetMethod("tick", BindingFlags.NonPublic | BindingFlags.Static));
-            for (int i = 0; i < 10; i++) timer.Elapsed -= (System.Timers.ElapsedEventHandler)tick;
+            timer.Elapsed -= (System.Timers.ElapsedEventHandler)tick;
             R.GetField("ParandoServidor").SetValue(null, true);
             var lista = (IList)R.GetField("Processos").GetValue(null);
             foreach (object p in lista.Cast<object>().ToArray())
