@@ -135,7 +135,7 @@ public class Conecta_dados : IDisposable
     }
 
     /// <summary>
-    /// Returns null on any failure. The reader holds the shared connection, so it must be closed
+    /// Returns null on any failure, after writing the error to the console. The reader holds the shared connection, so it must be closed
     /// before the next query.
     /// </summary>
     public MySqlDataReader ExecuteDR(string sql)
@@ -153,8 +153,9 @@ public class Conecta_dados : IDisposable
             cmd.Dispose();
             return ds;
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            Console.WriteLine(ex.Message);
         }
         return ds;
     }

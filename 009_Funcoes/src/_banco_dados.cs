@@ -142,8 +142,9 @@ namespace Funcoes
                 this.cmd.Dispose();
                 return dataReader;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Console.WriteLine(ex.Message);
                 return dataReader;
             }
         }
