@@ -90,9 +90,10 @@ namespace Funcoes
             {
                 _status_=1;
             }
-            MySql.Data.MySqlClient.MySqlDataReader ds_exec = mybanco.ExecuteDR("update clientes set tipo_mod_ip=3" + ", host='" + escapa_sql(host) + "', porta='" + escapa_sql(porta) + "', jfl_operadora='07', ultima_conexao = now(), ultimo_keep_live=now(), status_conexao_ip='" + _status_ + "',  via_conexao=" + _via_ + ", ip_conexao=" + _iplocal_ + ", sim_card=" + _simcard_ +  ", GuidConexao='" + GuidConexao.ToString() + "' where (BINARY conta='" + escapa_sql(conta) + "') and (ativo=1) and (cliente_ip=1);");
             try
             {
+                MySql.Data.MySqlClient.MySqlDataReader ds_exec = mybanco.ExecuteDR("update clientes set tipo_mod_ip=3" + ", host='" + escapa_sql(host) + "', porta='" + escapa_sql(porta) + "', jfl_operadora='07', ultima_conexao = now(), ultimo_keep_live=now(), status_conexao_ip='" + _status_ + "',  via_conexao=" + _via_ + ", ip_conexao=" + _iplocal_ + ", sim_card=" + _simcard_ +  ", GuidConexao='" + GuidConexao.ToString() + "' where (BINARY conta='" + escapa_sql(conta) + "') and (ativo=1) and (cliente_ip=1);");
+                ds_exec.Close();
                 return true;
 
             } 
@@ -273,9 +274,10 @@ namespace Funcoes
             {
                 _status_=1;
             }
-            MySql.Data.MySqlClient.MySqlDataReader ds_exec = mybanco.ExecuteDR("update clientes set tipo_mod_ip=3" + ",host='" + escapa_sql(host) + "', porta='" + escapa_sql(porta) + "', jfl_modelo='" + escapa_sql(modelo) + "', jfl_operadora='" + escapa_sql(operadora) + "', ultima_conexao = now(),ultimo_keep_live=now(), status_conexao_ip='" + _status_ + "'" + "  where (BINARY conta='" + escapa_sql(conta) + "') and (ativo=1) and (cliente_ip=1);");
             try
             {
+                MySql.Data.MySqlClient.MySqlDataReader ds_exec = mybanco.ExecuteDR("update clientes set tipo_mod_ip=3" + ",host='" + escapa_sql(host) + "', porta='" + escapa_sql(porta) + "', jfl_modelo='" + escapa_sql(modelo) + "', jfl_operadora='" + escapa_sql(operadora) + "', ultima_conexao = now(),ultimo_keep_live=now(), status_conexao_ip='" + _status_ + "'" + "  where (BINARY conta='" + escapa_sql(conta) + "') and (ativo=1) and (cliente_ip=1);");
+                ds_exec.Close();
                 return true;
 
             } 
@@ -303,10 +305,10 @@ namespace Funcoes
         {
             _banco_dados mybanco = new _banco_dados();
 
-            MySql.Data.MySqlClient.MySqlDataReader ds_exec = mybanco.ExecuteDR("update clientes set tipo_mod_ip=3" + ",jfl_modelo='" + escapa_sql(modelo) + "', jfl_versao='" + escapa_sql(versao) + "', jfl_operadora='" + escapa_sql(operadora) + "', ultima_conexao = now() ,GuidConexao='" + GuidConexao.ToString()+ "' where host=('" + escapa_sql(host) + "') and (porta ='" + escapa_sql(porta) + "');");
-
             try
             {
+                MySql.Data.MySqlClient.MySqlDataReader ds_exec = mybanco.ExecuteDR("update clientes set tipo_mod_ip=3" + ",jfl_modelo='" + escapa_sql(modelo) + "', jfl_versao='" + escapa_sql(versao) + "', jfl_operadora='" + escapa_sql(operadora) + "', ultima_conexao = now() ,GuidConexao='" + GuidConexao.ToString()+ "' where host=('" + escapa_sql(host) + "') and (porta ='" + escapa_sql(porta) + "');");
+                ds_exec.Close();
                 return true;
             } 
             catch (Exception _ex)
