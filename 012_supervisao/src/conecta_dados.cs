@@ -144,7 +144,7 @@ public class Conecta_dados : IDisposable
 
     /// <summary>
     /// The returned reader keeps the shared connection busy until the caller closes it. Any
-    /// exception is swallowed and null is returned.
+    /// exception is written to the console and null is returned.
     /// </summary>
     public MySqlDataReader ExecuteDR(string sql)
     {
@@ -165,6 +165,7 @@ public class Conecta_dados : IDisposable
         }
         catch (Exception ex)
         {
+            Console.WriteLine(ex.Message);
         }
         
         return rdr;

@@ -145,7 +145,8 @@ public class Conecta_dados : IDisposable
     }
 
     /// <summary>
-    /// Returns null when opening or executing fails, so callers must check. The reader holds the
+    /// Returns null when opening or executing fails, after writing the error to the console, so
+    /// callers must check. The reader holds the
     /// shared connection until it is closed.
     /// </summary>
     public MySqlDataReader ExecuteDR(string sql)
@@ -162,9 +163,9 @@ public class Conecta_dados : IDisposable
             cmd.Dispose();
             return dr;
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-
+            Console.WriteLine(ex.Message);
         }
         return dr;
 
