@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Reflection;
+using System.Linq;
 using System.Threading;
 using MySql.Data.MySqlClient;
 using VideoGateway;
@@ -152,15 +153,16 @@ namespace VideoDeviceGateway.Tests
         [Fact]
         public void Modo_de_monitoramento_decide_se_o_alerta_segue()
         {
-            string agora = DateTime.Now.ToString("HH:mm:ss");
+            // An hour before, an hour after and two hours after now, as times of day (a window may cross midnight).
+            var horas = new[] { -1, 1, 2 }.Select(h => (object)DateTime.Now.AddHours(h).ToString("HH:mm:ss")).ToArray();
             var casos = new[] { (6110, 0, "monitoramento_manual=1"), (6111, 2, "id_particao=6111"), (6112, 2, "id_particao=0"),
-                (6113, 3, "hora_inicio=SUBTIME(@p1, '01:00:00'), hora_fim=ADDTIME(@p1, '01:00:00')"),
-                (6114, 3, "hora_inicio=ADDTIME(@p1, '01:00:00'), hora_fim=ADDTIME(@p1, '02:00:00')") };
+                (6113, 3, "hora_inicio=@p1, hora_fim=@p2"),
+                (6114, 3, "hora_inicio=@p2, hora_fim=@p3") };
             ContactId(6110, "PIR_6110", "E6110", 1, 0, 0);
             foreach (var (conta, status, ajuste) in casos)
             {
                 Device(conta, status_monitoramento: status);
-                Gateway.Sql("UPDATE particoes SET status_=1 WHERE id=@p; UPDATE devices_gateway_video SET " + ajuste + " WHERE id=@p", conta, agora);
+                Gateway.Sql("UPDATE particoes SET status_=1 WHERE id=@p; UPDATE devices_gateway_video SET " + ajuste + " WHERE id=@p", new object[] { conta }.Concat(horas).ToArray());
                 gateway.Dispositivo.EnviaAlerta("{\"EventNotificationAlert\":{\"eventType\":\"PIR_6110\",\"devIndex\":\"VDG-" + conta + "\"}}");
             }
 
