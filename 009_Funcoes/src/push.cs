@@ -104,7 +104,7 @@ namespace Funcoes
             string retorno = "{";
             retorno += "\"user\":\"" + EscapeJson(parametros.APIUsuario) + "\"";
             retorno += ",\"psw\":\"" + EscapeJson(parametros.APIpsw) + "\"";
-            retorno += ",\"dest\":\"" + Convert.ToString(parametros.destino) + "\"";
+            retorno += ",\"dest\":\"" + Convert.ToString((int)parametros.destino) + "\"";
             retorno += ",\"tipo\":\"" + parametros.tipo.ToString() + "\"";
             if (parametros.idCliente > 0)
             {

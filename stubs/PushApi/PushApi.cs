@@ -4,7 +4,7 @@
 // It listens on 127.0.0.1 only, delivers nothing to any phone, and keeps and prints each accepted
 // notification. The body of the answer is the code push.codigo_retorno translates:
 //   user or psw empty                         "401"
-//   dest not empresa/patrimonio/usuario, or
+//   dest not 1/2/3 (empresa/patrimonio/usuario), or
 //   tipo not atraso/sistema/alarme/falha/fatura  "400"
 //   msg or email empty                        "406"
 //   otherwise (notification kept)             "200"
@@ -24,7 +24,7 @@ namespace PushApi
     public class PushApi
     {
         public const string Pagina = "/cloud/api/push/send/";
-        private static readonly string[] Destinos = { "empresa", "patrimonio", "usuario" };
+        private static readonly string[] Destinos = { "1", "2", "3" };
         private static readonly string[] Tipos = { "atraso", "sistema", "alarme", "falha", "fatura" };
 
         /// <summary>Accepted notifications, in arrival order.</summary>

@@ -86,6 +86,7 @@ namespace Funcoes.Tests
                 Assert.Equal("Cliente 1003: sistema não ativado (Controle das Agenda, 1 Loja)", (string)n["msg"]);
                 Assert.Equal("dono1003@exemplo.test", (string)n["email"]);
                 Assert.Equal("atraso", (string)n["tipo"]);
+                Assert.Equal("3", (string)n["dest"]);
                 Assert.Equal(oc.ToString(), (string)n["idretorno"]);
             }
             finally { api.Stop(); }
