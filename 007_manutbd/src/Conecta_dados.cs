@@ -133,10 +133,10 @@ private MySql.Data.MySqlClient.MySqlTransaction mSqlTransacao = null;
             }
             catch (Exception)
             {
+                // Any error reaches the caller, not an empty DataSet.
+                throw;
             }
 
-            // Any error is swallowed and yields an empty DataSet, so callers cannot tell a failed
-            // query from one with no rows.
             return ds;
         }
 
