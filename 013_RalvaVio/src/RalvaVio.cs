@@ -1130,12 +1130,14 @@ namespace RalvaVio
 
         /// <summary>
         /// Runs once a second on a thread-pool thread, so a new tick can start while the previous
-        /// one's synchronous calls are still running.
+        /// one's synchronous calls are still running. Each tick sets the next one 50 ms into the
+        /// next second, so the timer's drift never skips a second that a job waits for.
         /// </summary>
         private static void tick(Object sender, System.Timers.ElapsedEventArgs e)
         {
             try
             {
+                aTimer.Interval = 1050 - DateTime.Now.Millisecond;
                 // Jobs are spread over the minute by second (1, 3, 6 … 21) so they start at
                 // different times. Each one starts once a minute.
                 if (DateTime.Now.Second == 1)

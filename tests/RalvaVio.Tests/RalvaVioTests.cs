@@ -249,13 +249,20 @@ namespace RalvaVio.Tests
             Assert.False(Timer().Enabled);
             Assert.True((bool)R.GetField("ParandoServidor").GetValue(null));
             Assert.True(Espera(() => Valor("SELECT status FROM servicos WHERE id=7004") == 0));
-            // Started again (tray Iniciar, remote command 3): the timer still ticks once a second.
+            // Started again (tray Iniciar, remote command 3) late in a second: the timer still ticks
+            // once a second, and after its first tick early in each second, so drift skips none.
             R.GetField("ParandoServidor").SetValue(null, false);
             JanelaSegura();
+            while (DateTime.Now.Millisecond < 600) Thread.Sleep(10);
             Chama("novo_timer");
+            var batidas = new System.Collections.Generic.List<DateTime>();
+            System.Timers.ElapsedEventHandler batida = (s, e) => { lock (batidas) batidas.Add(DateTime.Now); };
+            Timer().Elapsed += batida;
             Rastrear("contagem");
             Thread.Sleep(4000);
+            Timer().Elapsed -= batida;
             Assert.InRange((int)Campo(Rastreados("contagem").Single(), "ACK"), 54, 59);
+            lock (batidas) Assert.All(batidas.Skip(1), b => Assert.InRange(b.Millisecond, 0, 500));
             Encerrar();
         }
 
