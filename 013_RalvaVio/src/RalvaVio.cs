@@ -1381,8 +1381,8 @@ namespace RalvaVio
                         // Inicia Servidor
                         if (_status == 3)
                         {
-                            // Start does not clear ParandoServidor, unlike the tray's Start item.
-                            Task tarefa_1 = new Task(() => { CarregaServicos(); });
+                            // Clears the stop flag first, as the tray's Start item does.
+                            Task tarefa_1 = new Task(() => { ParandoServidor = false; CarregaServicos(); });
                             tarefa_1.Start();
                         }
                         // Fecha PortComm

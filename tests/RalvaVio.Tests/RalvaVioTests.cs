@@ -171,6 +171,8 @@ namespace RalvaVio.Tests
                 Assert.True(Espera(() => Valor("SELECT status FROM servicos WHERE id=7003") == 0));
                 Assert.False(Timer().Enabled);
                 Assert.Equal(20, Campo(Parametros(), "servicos_tempo_supervisao"));
+                Comando(3);   // inicia de novo: exits are restarted again
+                Assert.True(Espera(() => Valor("SELECT status FROM servicos WHERE id=7003") == 1 && !(bool)R.GetField("ParandoServidor").GetValue(null)));
                 Comando(10);  // novas configuracoes
                 Assert.Equal(45, Campo(Parametros(), "servicos_tempo_supervisao"));
                 Comando(15);  // backup manual, from out/BackupDataBase.exe
