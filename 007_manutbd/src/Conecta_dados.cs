@@ -136,8 +136,6 @@ private MySql.Data.MySqlClient.MySqlTransaction mSqlTransacao = null;
                 // Any error reaches the caller, not an empty DataSet.
                 throw;
             }
-
-            return ds;
         }
 
 
